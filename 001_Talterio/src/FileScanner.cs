@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
+using Lib = ObnoDex;
 using System.ComponentModel;
 using System.Diagnostics;
 using ObnoDex;

@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Media;
 using System.Windows.Forms;
+using Lib = ObnoDex;
 
 namespace Talterio
 {

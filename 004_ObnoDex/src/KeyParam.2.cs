@@ -2,19 +2,6 @@ using System;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 
-namespace ObnoDex
-{
-  /// <summary>
-  /// The names must match ProtectionKeyAlgStr exactly, because Enum.Parse is case-sensitive here.
-  /// </summary>
-  public enum ProtectionKeyAlgorithm
-  {
-    AesCryptoServiceProvider,
-    RijndaelManaged,
-    AesManaged,
-  }
-}
-
 namespace ObnoDex.Properties
 {
   public sealed partial class Settings

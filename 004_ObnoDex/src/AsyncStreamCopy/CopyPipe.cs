@@ -53,13 +53,6 @@ namespace ObnoDex.AsyncStreamCopy
     }
   }
 
-  public interface OStrFactoryIf
-  {
-    Stream createNewOutputStream();
-    string getFileName();
-    void close();
-  }
-
   /// <summary>
   /// A single background thread writes jobs in order, while the caller reads source streams into a
   /// fixed pool of buffers. The pool size, BuffNum times BuffSize, limits how much data can wait in

@@ -54,7 +54,7 @@ namespace ObnoDex.Pack
             }
             else
             {
-                m_IvGen = new ObnoDex.Pack.IVGenerator();
+                m_IvGen = new ObnoDex.IVGenerator();
             }
         }
         /// <summary>
