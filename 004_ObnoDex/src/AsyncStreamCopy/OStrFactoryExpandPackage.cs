@@ -26,8 +26,7 @@ namespace ObnoDex.AsyncStreamCopy
       /// ここからlock
       lock (this)
       {
-        // OpenWrite does not truncate, so an existing longer file keeps its trailing bytes.
-        m_fStream = m_FileInfo.OpenWrite();
+        m_fStream = m_FileInfo.Create();
         if (m_CompressionOn)
         {
           m_zStream = new RIOGZipStream(m_fStream, CompressionMode.Decompress);
