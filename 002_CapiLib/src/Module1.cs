@@ -8,7 +8,9 @@ using System.Security;
 using System.Security.Cryptography;
 using System.Threading;
 
-internal partial class Module1
+namespace Talterio.CapiLib;
+
+internal partial class CapiImports
 {
 	[FixedAddressValueTypeAttribute]
 	internal static double positiveInfinity;

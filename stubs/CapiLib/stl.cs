@@ -1,0 +1,213 @@
+// Stands in for the Visual C++ 2008 Standard C++ Library (<exception>, <list>, <string>, <memory>,
+// the checked-iterator tags) as compiled into CapiLib: the std types Module1 names, with their
+// 64-bit layouts where Module1 or the members below reach inside, and the template members Module1
+// calls (string tidy/assign, list node and iterator operations, allocations).
+
+using System;
+using System.Runtime.InteropServices;
+
+namespace std
+{
+	internal unsafe struct exception
+	{
+		internal void* _vftable;
+		internal SByte* _m_what;
+		internal Int32 _m_doFree;
+	}
+
+	[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct bad_alloc { }
+	internal struct random_access_iterator_tag { }
+	internal struct _Scalar_ptr_iterator_tag { }
+	internal struct _Unchanged_checked_iterator_base_type_tag { }
+	internal struct _Range_checked_iterator_tag { }
+	internal struct _Secure_char_traits_tag { }
+	internal struct dc { }
+
+	/// <summary>_Container_base_aux, _Iterator_base_aux and _Aux_cont: one pointer each.</summary>
+	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct _Container_base_aux { }
+	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct _Iterator_base_aux { }
+	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct _Aux_cont { }
+
+	/// <summary>list&lt;bg&gt; with its const_iterator (bc) and iterator (bd).</summary>
+	[StructLayout(LayoutKind.Sequential, Size = 32)]
+	internal struct bb
+	{
+		internal unsafe struct bc
+		{
+			internal _Iterator_base_aux _Myaux;
+			internal bx._Node* _Ptr;
+		}
+
+		[StructLayout(LayoutKind.Sequential, Size = 16)] internal struct bd { }
+	}
+
+	/// <summary>The same list seen as list (bt), _List_val (bv), _List_nod (bx) and its aux-owning base (cc).</summary>
+	[StructLayout(LayoutKind.Sequential, Size = 32)] internal struct bt { }
+	[StructLayout(LayoutKind.Sequential, Size = 16)] internal struct bv { }
+
+	[StructLayout(LayoutKind.Sequential, Size = 16)]
+	internal struct bx
+	{
+		internal unsafe struct _Node
+		{
+			internal _Node* _Next;
+			internal _Node* _Prev;
+			internal Talterio.CapiLib.bg _Myval;
+		}
+	}
+
+	[StructLayout(LayoutKind.Sequential, Size = 16)] internal struct cc { }
+
+	/// <summary>Allocators of list nodes (cd), aux containers (ce) and node pointers (cg).</summary>
+	internal struct cd { }
+	internal struct ce { }
+	internal struct cg { }
+
+	/// <summary>Checked iterators over the aux-tracked containers.</summary>
+	[StructLayout(LayoutKind.Sequential, Size = 16)] internal struct ci { }
+	[StructLayout(LayoutKind.Sequential, Size = 16)] internal struct cj { }
+	[StructLayout(LayoutKind.Sequential, Size = 16)] internal struct ck { }
+
+	/// <summary>_String_val&lt;char&gt; (cl) and basic_string&lt;char&gt; (cm): allocator, 16-byte buffer or pointer, size, capacity.</summary>
+	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct cl { }
+
+	[StructLayout(LayoutKind.Explicit, Size = 40)]
+	internal unsafe struct cm
+	{
+		[FieldOffset(8)] internal fixed SByte _Buf[16];
+		[FieldOffset(8)] internal SByte* _Ptr;
+		[FieldOffset(24)] internal UInt64 _Mysize;
+		[FieldOffset(32)] internal UInt64 _Myres;
+	}
+
+	namespace tr1
+	{
+		[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct bad_weak_ptr { }
+		[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct bad_function_call { }
+		[StructLayout(LayoutKind.Sequential, Size = 16)] internal struct _Ref_count_base { }
+	}
+}
+
+namespace Talterio.CapiLib
+{
+	internal partial class CapiImports
+	{
+		internal const UInt64 StringNpos = UInt64.MaxValue;
+
+		internal static unsafe SByte* GetStringBuffer(std.cm* p)
+		{
+			return 16ul <= p->_Myres ? p->_Ptr : p->_Buf;
+		}
+
+		/// <summary>
+		/// Back to the inline buffer; with _Built a heap buffer's first _Newsize chars are kept and it is freed.
+		/// </summary>
+		internal static unsafe void TidyString(std.cm* p, Boolean _Built, UInt64 _Newsize)
+		{
+			if (_Built && 16ul <= p->_Myres)
+			{
+				SByte* ptr = p->_Ptr;
+				if (0ul < _Newsize)
+				{
+					CopyChars(p->_Buf, 16ul, ptr, _Newsize);
+				}
+				DeallocateChars((NativeCopyableB*)p, ptr, p->_Myres + 1ul);
+			}
+			p->_Myres = 15ul;
+			p->_Mysize = _Newsize;
+			p->_Buf[_Newsize] = 0;
+		}
+
+		internal static unsafe std.cm* AssignString(std.cm* p, SByte* _Ptr, UInt64 _Count)
+		{
+			if (p->_Myres < _Count)
+			{
+				TidyString(p, true, 0ul);
+				p->_Ptr = AllocateChars((NativeCopyableB*)p, _Count + 1ul);
+				p->_Myres = _Count;
+			}
+			SByte* buffer = GetStringBuffer(p);
+			if (0ul < _Count)
+			{
+				MoveChars(buffer, p->_Myres + 1ul, _Ptr, _Count);
+			}
+			p->_Mysize = _Count;
+			buffer[_Count] = 0;
+			return p;
+		}
+
+		internal static unsafe std.cm* AssignString(std.cm* p, std.cm* _Right, UInt64 _Roff, UInt64 _Count)
+		{
+			UInt64 num = _Right->_Mysize - _Roff;
+			return AssignString(p, GetStringBuffer(_Right) + _Roff, _Count < num ? _Count : num);
+		}
+
+		internal static unsafe SByte* AllocateCharArray(UInt64 _Count, SByte* __unnamed001)
+		{
+			return (SByte*)@new(_Count);
+		}
+
+		internal static unsafe std.bx._Node* AllocateNodeArray(UInt64 _Count, std.bx._Node* __unnamed001)
+		{
+			return (std.bx._Node*)@new(_Count * (UInt64)sizeof(std.bx._Node));
+		}
+
+		internal static unsafe std._Aux_cont* AllocateAuxContainerArray(UInt64 _Count, std._Aux_cont* __unnamed001)
+		{
+			return (std._Aux_cont*)@new(_Count * (UInt64)sizeof(std._Aux_cont));
+		}
+
+		/// <summary>
+		/// The list's base owns one aux container through its first slot and frees it here.
+		/// </summary>
+		internal static unsafe void DestroyListAllocator(std.cc* p)
+		{
+			DeallocateAuxContainer((std.ce*)p, (std._Aux_cont*)(*((Int64*)p)), 1ul);
+		}
+
+		internal static unsafe void DestructNodeMembers(std.bx._Node* p)
+		{
+			DestroyOwnedString(&p->_Myval);
+		}
+
+		internal static unsafe Talterio.CapiLib.bg* DereferenceConstIterator(std.bb.bc* p)
+		{
+			return &p->_Ptr->_Myval;
+		}
+
+		internal static unsafe std.bb.bc* IncrementConstIterator(std.bb.bc* p)
+		{
+			p->_Ptr = p->_Ptr->_Next;
+			return p;
+		}
+
+		internal static unsafe std.bb.bc* ConstructConstIterator(std.bb.bc* p, std.bx._Node* _Pnode, std.bb* _Plist)
+		{
+			ConstructIteratorBase(&p->_Myaux);
+			AdoptContainer(&p->_Myaux, (std._Container_base_aux*)_Plist);
+			p->_Ptr = _Pnode;
+			return p;
+		}
+
+		/// <summary>
+		/// The element is an owner, so copying it into the list moves the pointer out of _Val.
+		/// </summary>
+		internal static unsafe void ConstructElementInPlace(Talterio.CapiLib.bg* _Ptr, Talterio.CapiLib.bg* _Val)
+		{
+			Talterio.CapiLib.bg* ptr = (Talterio.CapiLib.bg*)@new(8ul, (void*)_Ptr);
+			if (ptr != null)
+			{
+				*((Int64*)ptr) = *((Int64*)_Val);
+				*((Int64*)_Val) = 0;
+			}
+		}
+
+		internal static unsafe void DestroyException(std.exception* p)
+		{
+			if (p->_m_doFree != 0)
+			{
+				free((void*)p->_m_what);
+			}
+		}
+	}
+}
