@@ -82,6 +82,11 @@ namespace ObnoDex
           // are decrypted, so it is reported as a key-restore failure.
           throw new Exception_FailKeyRestore(ce);
         }
+        catch (InvalidOperationException ioe)
+        {
+          // A wrong key can also decrypt to valid padding; the resource lists then fail to parse.
+          throw new Exception_FailKeyRestore(ioe);
+        }
       }
 
       // ファイルが最上位に存在する場合は、最上位ディレクトリが空になる。
