@@ -40,12 +40,12 @@ namespace Talterio
                                                     file, msg);
                 switch (rslt)
                 {
-                    case MsgBox.Result.Retry: return AskRetryResult.RETRY;
-                    case MsgBox.Result.Skip: return AskRetryResult.SKIP;
+                    case MsgBox.Result.Retry: return AskRetryResult.Retry;
+                    case MsgBox.Result.Skip: return AskRetryResult.Skip;
                     case MsgBox.Result.Cancel:
                     default:
                         worker.cancelAsync();
-                        return AskRetryResult.CANCEL;
+                        return AskRetryResult.Cancell;
                 }
             }
         }
@@ -57,7 +57,7 @@ namespace Talterio
             {
                 if (overwriteResult == MsgBox.Result.OverwriteAll)
                 {
-                    return AskOverwriteResult.OVERWRITE;
+                    return AskOverwriteResult.Overwrite;
                 }
 
                 overwriteResult = MsgBox.askOverwrite(worker.parentForm, file);
@@ -65,12 +65,12 @@ namespace Talterio
                 {
                     case MsgBox.Result.OverwriteAll:
                     case MsgBox.Result.Overwrite:
-                        return AskOverwriteResult.OVERWRITE;
+                        return AskOverwriteResult.Overwrite;
                     case MsgBox.Result.Skip:
-                        return AskOverwriteResult.SKIP;
+                        return AskOverwriteResult.Skip;
                     case MsgBox.Result.Cancel:
                     default:
-                        return AskOverwriteResult.CANCEL;
+                        return AskOverwriteResult.Cancell;
                 }
             }
         }

@@ -137,11 +137,11 @@ namespace Talterio
 				{
 					switch (item.type)
 					{
-						case WrapKeyListItem.Type.CERT:
+						case WrapKeyListItem.Type.Cert:
 							addCert(item.getWrapKeyCertParam().cert, listViewWrapKeys, item);
 							break;
 						
-						case WrapKeyListItem.Type.CSP:
+						case WrapKeyListItem.Type.Csp:
 							addKeyContWithProv(item.getWrapKeyCspParam().cspParam, listViewWrapKeys, item);
 							break;
 						
@@ -436,7 +436,7 @@ namespace Talterio
 					WrapKeyListItem itm = (WrapKeyListItem)item.Tag;
 					switch (itm.type)
 					{
-						case WrapKeyListItem.Type.CERT:
+						case WrapKeyListItem.Type.Cert:
 							WrapKeyCertParam cp = itm.getWrapKeyCertParam();
 							if (cp != null)
 							{
@@ -444,7 +444,7 @@ namespace Talterio
 							}
 							break;
 
-						case WrapKeyListItem.Type.CSP:
+						case WrapKeyListItem.Type.Csp:
 						default:
 							break;
 					}
