@@ -8,7 +8,7 @@ dotnet build Security.slnx -nologo -v q -clp:ErrorsOnly
 export LD_LIBRARY_PATH="$PWD/stubs/bin${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH}"
 export PATH="$PWD/stubs/shell:$PATH"
 export MONO_IOMAP=all
-export XDG_CONFIG_HOME="$(mktemp -d)"
+export XDG_CONFIG_HOME="$(mktemp -d)" XDG_DATA_HOME="$(mktemp -d)"
 xml="$XDG_CONFIG_HOME/results.xml"
 rc=0
 xvfb-run -a mono ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe \

@@ -1,0 +1,145 @@
+using System;
+using System.Linq;
+using System.Security.Cryptography.X509Certificates;
+using System.Windows.Forms;
+using ObnoDex;
+using Talterio;
+using Xunit;
+using Settings = Talterio.Properties.Settings;
+
+// Settings sets and the dialogs over them, on Settings.Default as the forms bind it.
+public class TalterioSettingsTests : IDisposable
+{
+    // A self-signed certificate (CN=TalterioTest) without its key: its chain does not build.
+    const string CertB64 = "MIICDDCCAXWgAwIBAgIUMSBynLrmNLTZIKfkDRcyr6QT+8IwDQYJKoZIhvcNAQELBQAwFzEVMBMGA1UEAwwMVGFsdGVyaW9UZXN0MCAXDTI2MTIxNDA5MzMwMFoYDzIxMjYxMTIwMDkzMzAwWjAXMRUwEwYDVQQDDAxUYWx0ZXJpb1Rlc3QwgZ8wDQYJKoZIhvcNAQEBBQADgY0AMIGJAoGBAMjazM5Pd9MLtZlkiD7uDgO7jTUbqbvwZ3h0sNNaKtZzl10fbK4qYN5lJgVLSYbVBAbS2nfLyL38t0Ok4O5wb8zw9VHdtrqk6DPQwxOFOaXKh+8YXTXlebqApO0BM/+JdpfVGKL0irDwH6gNGEjo/iaMeR8hP4pGOf7oECiN5WSrAgMBAAGjUzBRMB0GA1UdDgQWBBQFd2+g8qAg6D1WwFIkmr+uodV/QTAfBgNVHSMEGDAWgBQFd2+g8qAg6D1WwFIkmr+uodV/QTAPBgNVHRMBAf8EBTADAQH/MA0GCSqGSIb3DQEBCwUAA4GBAF3QGKpE3BlDOPgdrsy3dXvMFSiYDHKjyHrsCi2wEfkZ4bWDER44r7tXyClQH5Y6tr/mTpCFUclUrpwHdjXzOrizsYYbf7K+L6ogfvtQR12Utk93Hnng/JHRD4gZP+4r0Cq37ngrE2/TQQput8yLnenveE8NxGr0TA6zY8grgTu/";
+
+    readonly Settings s = Settings.Default;
+
+    public TalterioSettingsTests()
+    {
+        // Mono 6.8 keeps one store whatever SettingsKey says, so only the key is checked below.
+        s.SettingsKey = "";
+        s.Reset();
+        s.ConfigSetNames = new System.Collections.Specialized.StringCollection { "setA" };
+        saveAll();
+    }
+
+    public void Dispose()
+    {
+        foreach (Form f in Application.OpenForms.Cast<Form>().ToArray()) f.Dispose();
+        s.SettingsKey = "";
+        s.Reset();
+        saveAll();
+    }
+
+    // Mono 6.8 saves a setting still at its default as an empty value, which reads back as ""
+    // for a string: every value is set first so the store stays whole for the other tests.
+    void saveAll()
+    {
+        foreach (System.Configuration.SettingsProperty p in s.Properties) s[p.Name] = s[p.Name];
+        s.Save();
+    }
+
+    static T find<T>(Form f, string name) where T : Control
+    {
+        return (T)f.Controls.Find(name, true).Single();
+    }
+
+    static T shown<T>(T f) where T : Form
+    {
+        f.Show();
+        Application.DoEvents();
+        return f;
+    }
+
+    [Fact]
+    public void MainFormLoadsAListedSetAndIgnoresAnUnlistedOne()
+    {
+        new MainForm("setA");
+        Assert.Equal("setA", s.SettingsKey);
+
+        s.SettingsKey = "";
+        new MainForm("setB");
+        Assert.Equal("", s.SettingsKey);
+    }
+
+    [Fact]
+    public void SetMenuChecksTheLoadedSetAndSwitchesBetweenSets()
+    {
+        MainForm f = shown(new MainForm("setA"));
+        var menu = f.MainMenuStrip.Items.OfType<ToolStripMenuItem>()
+            .SelectMany(m => m.DropDownItems.OfType<ToolStripMenuItem>())
+            .Single(m => m.Text.StartsWith("設定セットの切り替え"));
+        var items = menu.DropDownItems.OfType<ToolStripMenuItem>().ToArray();
+        Assert.Equal(new[] { "デフォルト", "setA" }, items.Select(i => i.Text));
+        Assert.Equal(new[] { false, true }, items.Select(i => i.Checked));
+        Assert.Equal("setA", s.SettingsKey);
+
+        items[0].PerformClick();
+        Assert.Equal(new[] { true, false }, items.Select(i => i.Checked));
+        Assert.Equal("", s.SettingsKey);
+    }
+
+    [Fact]
+    public void ConfigFormSavesOnOkAndRevertsOnCancel()
+    {
+        ConfigForm f = shown(new ConfigForm(s));
+        Assert.True(find<RadioButton>(f, "radioButtonKeyDerivePass").Checked);
+        find<CheckBox>(f, "checkCompressionOn").Checked = false;
+        Assert.False(s.CompressionOn);
+        f.Close();
+        Assert.True(s.CompressionOn);
+
+        f = shown(new ConfigForm(s));
+        find<CheckBox>(f, "checkCompressionOn").Checked = false;
+        find<Button>(f, "btnOK").PerformClick();
+        Assert.Equal(DialogResult.OK, f.DialogResult);
+        Assert.False(new Settings().CompressionOn);
+    }
+
+    [Fact]
+    public void WrapKeyConfigFormListsStoreCertificatesAndEditsTheList()
+    {
+        var cert = new X509Certificate2(Convert.FromBase64String(CertB64));
+        var store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
+        store.Open(OpenFlags.ReadWrite);
+        store.Add(cert);
+        store.Close();
+
+        var list = new WrapKeyList();
+        var f = shown(new WrapKeyConfigForm(list, s));
+        ListView certs = find<ListView>(f, "listViewCerts"), keys = find<ListView>(f, "listViewWrapKeys");
+        // Only valid certificates are listed at first; unchecking the box lists the others too.
+        Assert.DoesNotContain(certs.Items.Cast<ListViewItem>(), i => i.Text == cert.Subject);
+        find<CheckBox>(f, "checkBoxShowOnlyValidCertificate").Checked = false;
+        ListViewItem item = certs.Items.Cast<ListViewItem>().Single(i => i.Text == cert.Subject);
+        Assert.Equal(4, item.ImageIndex);    // gray, no key
+
+        item.Selected = true;
+        find<Button>(f, "btnAddCert").PerformClick();
+        Assert.Equal(WrapKeyListItem.Type.Cert, list.items.Single().type);
+        Assert.Equal(cert.Subject, keys.Items.Cast<ListViewItem>().Single().Text);
+
+        keys.Items[0].Selected = true;
+        find<Button>(f, "btnDel").PerformClick();
+        Assert.Empty(list.items);
+        Assert.Equal(0, keys.Items.Count);
+    }
+
+    [Fact]
+    public void AddDelConfigSetFormAddsNewNamesAndDeletesSelectedOnes()
+    {
+        var names = new System.Collections.Specialized.StringCollection { "setA", "setB" };
+        var f = shown(new AddDelConfigSetForm(names));
+        TextBox name = find<TextBox>(f, "textBoxName");
+        Button add = find<Button>(f, "btnAdd");
+        foreach (string n in new[] { "setC", " ", "setA" }) {
+            name.Text = n;
+            add.PerformClick();
+        }
+        find<ListBox>(f, "listBoxNames").SelectedItem = "setA";
+        find<Button>(f, "btnDel").PerformClick();
+        Assert.Equal(new[] { "setB", "setC" }, f.getNewNames().Cast<string>());
+        Assert.Equal(2, names.Count);
+    }
+}
