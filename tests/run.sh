@@ -4,7 +4,7 @@
 set -euo pipefail
 cd "$(dirname "$0")/.."
 make -s -C stubs
-dotnet build Security.slnx -nologo -v q -clp:ErrorsOnly
+dotnet build Security.slnx -nologo -v q
 export LD_LIBRARY_PATH="$PWD/stubs/bin${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH}"
 export PATH="$PWD/stubs/shell:$PATH"
 export MONO_IOMAP=all
