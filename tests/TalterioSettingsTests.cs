@@ -80,6 +80,38 @@ public class TalterioSettingsTests : IDisposable
         Assert.Equal("", s.SettingsKey);
     }
 
+    // Answers the next modal dialog of type T from the message loop that ShowDialog runs.
+    static void whenShown<T>(Action<T> answer) where T : Form
+    {
+        var timer = new Timer { Interval = 50 };
+        timer.Tick += delegate
+        {
+            T f = Application.OpenForms.OfType<T>().FirstOrDefault();
+            if (f == null) return;
+            timer.Dispose();
+            answer(f);
+        };
+        timer.Start();
+    }
+
+    [Fact]
+    public void DeletingTheSelectedSetSelectsTheDefaultSet()
+    {
+        MainForm f = shown(new MainForm("setA"));
+        var items = f.MainMenuStrip.Items.OfType<ToolStripMenuItem>()
+            .SelectMany(m => m.DropDownItems.OfType<ToolStripMenuItem>()).ToArray();
+        whenShown<AddDelConfigSetForm>(d =>
+        {
+            find<ListBox>(d, "listBoxNames").SelectedItem = "setA";
+            find<Button>(d, "btnDel").PerformClick();
+            find<Button>(d, "btnOk").PerformClick();
+        });
+        items.Single(m => m.Text.StartsWith("設定セットの追加・削除")).PerformClick();
+        Assert.Equal("", s.SettingsKey);
+        var sets = items.Single(m => m.Text.StartsWith("設定セットの切り替え")).DropDownItems;
+        Assert.True(((ToolStripMenuItem)sets.Cast<ToolStripItem>().Single()).Checked);
+    }
+
     [Fact]
     public void ConfigFormSavesOnOkAndRevertsOnCancel()
     {

@@ -536,8 +536,9 @@ namespace Talterio
                     settings.Save();
                     settings.SettingsKey = oldKey;
                     // Rebuilds the menu. If oldKey was deleted, no item matches and the default
-                    // set is selected.
+                    // set is selected, and its key is the one kept.
                     loadConfigSets(oldKey);
+                    oldKey = settings.SettingsKey;
                 }
             }
             catch (Exception ex) {
