@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using Talterio.CapiLib;
 using Talterio.CertGen;
@@ -61,18 +62,38 @@ public class CertGenTests
         }
     }
 
+    // Opens the PKCS#12 file with its password and checks that the subject's certificate carries
+    // its own private key; returns every certificate in it.
+    static X509Certificate2[] OpenPkcs12(string file, string subject)
+    {
+        var certs = new X509Certificate2Collection();
+        certs.Import(file, "pass", X509KeyStorageFlags.Exportable);
+        var user = certs.Cast<X509Certificate2>().Single(c => c.Subject == subject);
+        Assert.True(user.HasPrivateKey);
+        Assert.Equal(((RSA)user.PublicKey.Key).ExportParameters(false).Modulus,
+                     ((RSA)user.PrivateKey).ExportParameters(false).Modulus);
+        return certs.Cast<X509Certificate2>().ToArray();
+    }
+
     [Fact]
-    public void Pkcs12RunsLeaveNoKeyContainerBehind()
+    public void Pkcs12FilesHoldTheUsersKeyAndLeaveNoKeyContainerBehind()
     {
         string[] before = Containers();
         string file = System.IO.Path.GetTempFileName();
         using (var form = new MainForm())
         {
-            try { Call(form, "genSelfSignPkcs12", new X500DistinguishedName("CN=Self"), "pass", file); }
-            catch (PlatformNotSupportedException) { }
-            try { Call(form, "genPkcs12WithRoot", new X500DistinguishedName("CN=User"), new X500DistinguishedName("CN=Root"), "pass", file); }
-            catch (PlatformNotSupportedException) { }
+            Call(form, "genSelfSignPkcs12", new X500DistinguishedName("CN=Self"), "pass", file);
+            Assert.Single(OpenPkcs12(file, "CN=Self"));
+
+            // Mono 6.8 exports only the last certificate of a collection, so the root (first)
+            // is not in the file here; its thumbprint is the one returned for the message box.
+            var thumbprint = (string)Call(form, "genPkcs12WithRoot", new X500DistinguishedName("CN=User"), new X500DistinguishedName("CN=Root"), "pass", file);
+            var user = OpenPkcs12(file, "CN=User").First(c => c.Subject == "CN=User");
+            Assert.Equal("CN=Root", user.Issuer);
+            Assert.Matches("^[0-9A-F]{40}$", thumbprint);
+            Assert.NotEqual(user.Thumbprint, thumbprint);
         }
+        System.IO.File.Delete(file);
         Assert.Equal(before.OrderBy(n => n), Containers().OrderBy(n => n));
     }
 }

@@ -391,13 +391,13 @@ namespace Talterio.CertGen
             try
             {
                 // The key must be exportable, because the private key is copied into the PFX by
-                // way of PrivateKey.
+                // way of CopyWithPrivateKey.
                 pubKeyCont = genKeyCont(true);
 
                 X509Certificate2 cert = genCert(subjectDn, subjectDn, pubKeyCont, pubKeyCont, false);     // root user
                 // Attaching the private key before export is what makes the PFX carry the key as
                 // well as the certificate.
-                cert.PrivateKey = new System.Security.Cryptography.RSACryptoServiceProvider(pubKeyCont.param);
+                cert = cert.CopyWithPrivateKey(new System.Security.Cryptography.RSACryptoServiceProvider(pubKeyCont.param));
 
                 // ファイル出力
                 X509Certificate2[] certsArray = new X509Certificate2[] { cert };
@@ -442,7 +442,7 @@ namespace Talterio.CertGen
                 // The subject key is the new container, but the signing key and the issuer name
                 // are the root's. These two must stay consistent, or the chain will not verify.
                 X509Certificate2 cert = genCert(subjectDn, rootDn, pubKeyCont, rootKeyCont, false);   // root is issuer
-                cert.PrivateKey = new System.Security.Cryptography.RSACryptoServiceProvider(pubKeyCont.param);
+                cert = cert.CopyWithPrivateKey(new System.Security.Cryptography.RSACryptoServiceProvider(pubKeyCont.param));
 
                 // ファイル出力
                 X509Certificate2[] certsArray = new X509Certificate2[] { rootCert, cert };
