@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.IO.Packaging;
+using System.Reflection;
 using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Xml.Serialization;
 using ObnoDex;
@@ -102,6 +105,30 @@ public class ObnoDexTests : IDisposable
         Assert.False(File.Exists(Path.Combine(dest, "tree", "a.txt")));
 
         Assert.Throws<Exception_NoWrapKey>(() => create(new TestCallBack { password = "" }, true));
+    }
+
+    [Fact]
+    public void CertificateOnlyArchiveExpandsThroughTheCertificateInTheStore()
+    {
+        // A PKCS#12 file as TalterioCertGen writes it, put into CurrentUser/My with its key by certmgr.
+        string pfx = Path.Combine(root, "user.pfx");
+        using (var form = new Talterio.CertGen.MainForm())
+            typeof(Talterio.CertGen.MainForm).GetMethod("genSelfSignPkcs12", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(form, new object[] { new X500DistinguishedName("CN=ObnoDexTest"), "pass", pfx });
+        var certmgr = Process.Start(new ProcessStartInfo("certmgr", "-add -c -p pass My " + pfx) { UseShellExecute = false });
+        certmgr.WaitForExit();
+        Assert.Equal(0, certmgr.ExitCode);
+        var cert = new X509Certificate2(pfx, "pass");
+        var wrapKeys = new WrapKeyList();
+        wrapKeys.add(new WrapKeyListItem(new X509Certificate2(cert.RawData)));
+        create(new TestCallBack(), true, wrapKeys);
+        string dest = Path.Combine(root, "out");
+
+        new PackageExpander(new TestCallBack(), false).exec(pack, dest);
+
+        Assert.Equal("alpha", File.ReadAllText(Path.Combine(dest, "tree", "a.txt")));
+        Assert.Equal(File.ReadAllBytes(Path.Combine(src, "tree", "sub", "b.bin")),
+            File.ReadAllBytes(Path.Combine(dest, "tree", "sub", "b.bin")));
     }
 
     [Fact]

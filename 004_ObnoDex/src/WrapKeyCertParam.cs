@@ -91,7 +91,7 @@ namespace ObnoDex
 
     private static System.Security.Cryptography.X509Certificates.X509Certificate2 findCertFromStore(System.Security.Cryptography.X509Certificates.X509Certificate2 cert, System.Security.Cryptography.X509Certificates.StoreLocation loc)
     {
-      System.Security.Cryptography.X509Certificates.X509Store store = new System.Security.Cryptography.X509Certificates.X509Store(loc);
+      System.Security.Cryptography.X509Certificates.X509Store store = new System.Security.Cryptography.X509Certificates.X509Store(System.Security.Cryptography.X509Certificates.StoreName.My, loc);
       try
       {
         System.Diagnostics.Trace.WriteLine(loc.ToString() + "から証明書(" + cert.Subject + ")を探します。", typeof(WrapKeyCertParam).Name);
