@@ -153,6 +153,24 @@ public class TalterioArchiveTests : IDisposable
     }
 
     [Fact]
+    public void ChooserAtCreateGoesOnWithOkAndStopsWithCancel()
+    {
+        settings.AskWrapKeyAtCreate = true;
+        Action<Form> chooser(string button) => f =>
+        {
+            if (f is WrapKeyConfigForm) all<Button>(f).First(b => b.Text.StartsWith(button)).PerformClick();
+            else type("pw", "pw")(f);
+        };
+        archive(chooser("キャンセル"));
+        Assert.Contains("処理を中止しました", messages.Single());
+        Assert.False(File.Exists(pack));
+
+        archive(chooser("OK"));
+        expand(type("pw"));
+        Assert.Equal("alpha", File.ReadAllText(Path.Combine(dest, "tree", "a.txt")));
+    }
+
+    [Fact]
     public void WrongPasswordOrCancelWritesNothing()
     {
         archive(type("pw", "pw"));

@@ -18,10 +18,15 @@ public class TalterioSettingsTests : IDisposable
     public TalterioSettingsTests()
     {
         // Mono 6.8 keeps one store whatever SettingsKey says, so only the key is checked below.
+        // Each test starts as a new user, with nothing saved (tests/run.sh points
+        // XDG_DATA_HOME, where Mono keeps it, at a fresh folder).
+        string data = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+        foreach (string f in System.IO.Directory.GetFiles(data, "user.config", System.IO.SearchOption.AllDirectories))
+            if (f.Contains("Security.Tests")) System.IO.File.Delete(f);
         s.SettingsKey = "";
-        s.Reset();
+        s.Reload();
         s.ConfigSetNames = new System.Collections.Specialized.StringCollection { "setA" };
-        saveAll();
+        s.Save();
     }
 
     public void Dispose()
@@ -29,14 +34,6 @@ public class TalterioSettingsTests : IDisposable
         foreach (Form f in Application.OpenForms.Cast<Form>().ToArray()) f.Dispose();
         s.SettingsKey = "";
         s.Reset();
-        saveAll();
-    }
-
-    // Mono 6.8 saves a setting still at its default as an empty value, which reads back as ""
-    // for a string: every value is set first so the store stays whole for the other tests.
-    void saveAll()
-    {
-        foreach (System.Configuration.SettingsProperty p in s.Properties) s[p.Name] = s[p.Name];
         s.Save();
     }
 
@@ -126,7 +123,9 @@ public class TalterioSettingsTests : IDisposable
         find<CheckBox>(f, "checkCompressionOn").Checked = false;
         find<Button>(f, "btnOK").PerformClick();
         Assert.Equal(DialogResult.OK, f.DialogResult);
-        Assert.False(new Settings().CompressionOn);
+        s.Reload();
+        Assert.False(s.CompressionOn);
+        Assert.Equal(".anc", s.TalterioExtention);
     }
 
     [Fact]
@@ -156,6 +155,27 @@ public class TalterioSettingsTests : IDisposable
         find<Button>(f, "btnDel").PerformClick();
         Assert.Empty(list.items);
         Assert.Equal(0, keys.Items.Count);
+    }
+
+    [Fact]
+    public void WrapKeyConfigFormOkSavesTheEditedList()
+    {
+        var cert = new X509Certificate2(Convert.FromBase64String(CertB64));
+        var store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
+        store.Open(OpenFlags.ReadWrite);
+        store.Add(cert);
+        store.Close();
+        s.WrapKeyList = new WrapKeyList();
+        whenShown<WrapKeyConfigForm>(f =>
+        {
+            find<CheckBox>(f, "checkBoxShowOnlyValidCertificate").Checked = false;
+            find<ListView>(f, "listViewCerts").Items.Cast<ListViewItem>().Single(i => i.Text == cert.Subject).Selected = true;
+            find<Button>(f, "btnAddCert").PerformClick();
+            find<Button>(f, "btnOk").PerformClick();
+        });
+        Assert.Equal(DialogResult.OK, new WrapKeyConfigForm(s.WrapKeyList, s).ShowDialog());
+        s.Reload();
+        Assert.Equal(cert.RawData, s.WrapKeyList.items.Single().certRawData);
     }
 
     [Fact]

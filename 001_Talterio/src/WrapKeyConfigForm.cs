@@ -100,6 +100,8 @@ namespace Talterio
 				settings.CertViewType = listViewCerts.View;
 				settings.WrapKeyViewType = listViewWrapKeys.View;
 				settings.Save();
+				// Closing raises FormClosing, whose Reload must read back what was just saved.
+				this.DialogResult = DialogResult.OK;
 			}
 			catch (Exception ex)
 			{
@@ -905,7 +907,6 @@ namespace Talterio
             // btnOk
             // 
             this.btnOk.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.btnOk.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.btnOk.Location = new System.Drawing.Point(365, 409);
             this.btnOk.Name = "btnOk";
             this.btnOk.Size = new System.Drawing.Size(75, 23);
