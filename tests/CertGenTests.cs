@@ -11,7 +11,7 @@ public class CertGenTests
 {
     const string Enhanced = "Microsoft Enhanced Cryptographic Provider v1.0";
 
-    static object Call(MainForm form, string name, params object[] args)
+    internal static object Call(MainForm form, string name, params object[] args)
     {
         try
         {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.IO.Packaging;
-using System.Reflection;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
@@ -113,8 +112,7 @@ public class ObnoDexTests : IDisposable
         // A PKCS#12 file as TalterioCertGen writes it, put into CurrentUser/My with its key by certmgr.
         string pfx = Path.Combine(root, "user.pfx");
         using (var form = new Talterio.CertGen.MainForm())
-            typeof(Talterio.CertGen.MainForm).GetMethod("genSelfSignPkcs12", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(form, new object[] { new X500DistinguishedName("CN=ObnoDexTest"), "pass", pfx });
+            CertGenTests.Call(form, "genSelfSignPkcs12", new X500DistinguishedName("CN=ObnoDexTest"), "pass", pfx);
         var certmgr = Process.Start(new ProcessStartInfo("certmgr", "-add -c -p pass My " + pfx) { UseShellExecute = false });
         certmgr.WaitForExit();
         Assert.Equal(0, certmgr.ExitCode);
