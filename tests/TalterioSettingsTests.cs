@@ -121,11 +121,14 @@ public class TalterioSettingsTests : IDisposable
 
         f = shown(new ConfigForm(s));
         find<CheckBox>(f, "checkCompressionOn").Checked = false;
+        ComboBox alg = find<ComboBox>(f, "comboKeyAlg");
+        alg.SelectedIndex = 2;
         find<Button>(f, "btnOK").PerformClick();
         Assert.Equal(DialogResult.OK, f.DialogResult);
         s.Reload();
         Assert.False(s.CompressionOn);
         Assert.Equal(".anc", s.TalterioExtention);
+        Assert.Equal(alg.Items[2], s.ProtectionKeyAlgStr);
     }
 
     [Fact]

@@ -41,6 +41,8 @@ namespace Talterio {
         private void BtnOK_Click(object sender, EventArgs e) {
             try {
                 // 設定のセーブ（これをしないと次回起動時の diff check で No checksum for application settings と言う例外が出る https://support.microsoft.com/en-us/help/815245/you-receive-a-"no-checksum-for-application-settings"-message-after-y ）
+                // Mono raises no TextChanged for a DropDownList, so the Text binding never writes the choice back.
+                this.settings.ProtectionKeyAlgStr = this.comboKeyAlg.Text;
                 this.settings.Save();
 
                 this.DialogResult = DialogResult.OK;
