@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.IO.Packaging;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
@@ -83,6 +84,17 @@ public class ObnoDexTests : IDisposable
             File.ReadAllBytes(Path.Combine(dest, "tree", "sub", "b.bin")));
         Assert.True(Directory.Exists(Path.Combine(dest, "tree", "sub", "empty")));
         Assert.Equal(OldDate, File.GetLastWriteTime(Path.Combine(dest, "tree", "a.txt")));
+    }
+
+    [Fact]
+    public void CompressedArchiveExpandsThroughSmallBuffers()
+    {
+        // The last compressed bytes are more than the rest of a 1 KB buffer holds.
+        var s = ObnoDex.Properties.Settings.Default;
+        uint size = s.BuffSize;
+        s.BuffSize = 1024;
+        try { PasswordArchiveExpandsToTheSameTree(true); }
+        finally { s.BuffSize = size; }
     }
 
     [Fact]

@@ -37,7 +37,8 @@ namespace ObnoDex.AsyncStreamCopy
       int reads = 0;
       if (m_GzipStream == null)
       {
-        return 0;
+        // What the last flush left in memory is handed out, then 0.
+        return m_Mem.Read(buffer, offset, count);
       }
       while (true)
       {
@@ -55,7 +56,8 @@ namespace ObnoDex.AsyncStreamCopy
         }
 
         read = m_BaseStream.Read(m_Buff, 0, m_Buff.Length);
-        // At end of input, closing gzip flushes its last block into memory. Later calls return 0.
+        // At end of input, closing gzip flushes its last block into memory. Later calls return
+        // what did not fit, then 0.
         if (read == 0)
         {
           /// 内部ストリームの終わりに達していればgzipストリームを閉じてメモリストリームの残りを外部に出して終わり
