@@ -19,11 +19,12 @@ public class ObnoDexTests : IDisposable
     {
         public string password;
         public AskOverwriteResult overwrite = AskOverwriteResult.Overwrite;
+        public AskRetryResult retry = AskRetryResult.Cancell;
         public List<string> askedOverwrite = new List<string>();
         public bool isCancelled() { return false; }
         public void reportProgress(ProgressStatus status) { }
         public void reportProgress(string filename, int current, int total) { }
-        public AskRetryResult askRetry(string fileOrDir, string msg) { return AskRetryResult.Cancell; }
+        public AskRetryResult askRetry(string fileOrDir, string msg) { return retry; }
         public AskOverwriteResult askOverWrite(string fileOrDir) { askedOverwrite.Add(fileOrDir); return overwrite; }
         public string getPassword() { return password; }
     }
@@ -95,6 +96,74 @@ public class ObnoDexTests : IDisposable
         s.BuffSize = 1024;
         try { PasswordArchiveExpandsToTheSameTree(true); }
         finally { s.BuffSize = size; }
+    }
+
+    // An output whose first stream can't be opened, or takes no byte (a full disk).
+    class Outputs : ObnoDex.AsyncStreamCopy.OStrFactoryIf
+    {
+        public bool failOpen, failWrite;
+        public List<MemoryStream> made = new List<MemoryStream>();
+        public Stream createNewOutputStream()
+        {
+            if (failOpen) { failOpen = false; throw new IOException("locked"); }
+            MemoryStream s = made.Count == 0 && failWrite ? new FullStream() : new MemoryStream();
+            made.Add(s);
+            return s;
+        }
+        public string getFileName() { return "out"; }
+        public void close() { }
+    }
+
+    class FullStream : MemoryStream
+    {
+        public override void Write(byte[] buffer, int offset, int count) { throw new IOException("disk full"); }
+    }
+
+    // Copies each source as the jobs do, through two 16-byte buffers, on a thread that the test
+    // gives ten seconds; returns what the copy threw.
+    static Exception copy(TestCallBack cb, byte[] data, params Outputs[] outputs)
+    {
+        var s = ObnoDex.Properties.Settings.Default;
+        uint num = s.BuffNum, size = s.BuffSize;
+        s.BuffNum = 2;
+        s.BuffSize = 16;
+        var pipe = new ObnoDex.AsyncStreamCopy.CopyPipe(cb);
+        s.BuffNum = num;
+        s.BuffSize = size;
+        Exception thrown = null;
+        var t = new System.Threading.Thread(() =>
+        {
+            try
+            {
+                try { foreach (Outputs o in outputs) pipe.copyAsync(new MemoryStream(data), o); }
+                catch (Exception) { pipe.interrupt(); throw; }
+                finally { pipe.join(); }
+            }
+            catch (Exception e) { thrown = e; }
+        }) { IsBackground = true };
+        t.Start();
+        Assert.True(t.Join(10000), "the copy hangs");
+        return thrown;
+    }
+
+    [Fact]
+    public void WriteErrorsFollowTheRetryAnswer()
+    {
+        byte[] data = new byte[160];
+        new Random(3).NextBytes(data);
+
+        Assert.IsType<Exception_Cancelled>(copy(new TestCallBack(), data, new Outputs { failWrite = true }));
+
+        // Skip passes over the rest of that file; the next file is copied whole.
+        var next = new Outputs();
+        Assert.Null(copy(new TestCallBack { retry = AskRetryResult.Skip }, data, new Outputs { failWrite = true }, next));
+        Assert.Equal(data, next.made.Single().ToArray());
+
+        // A retry gets all the data only while none was taken for the failed stream.
+        var reopened = new Outputs { failOpen = true };
+        Assert.Null(copy(new TestCallBack { retry = AskRetryResult.Retry }, data, reopened));
+        Assert.Equal(data, reopened.made.Single().ToArray());
+        Assert.IsType<Exception_Unknown>(copy(new TestCallBack { retry = AskRetryResult.Retry }, data, new Outputs { failWrite = true }));
     }
 
     [Fact]

@@ -198,6 +198,12 @@ namespace ObnoDex.AsyncStreamCopy
       }
       finally
       {
+        // Buffers left in unwritten jobs never come back, so a reader waiting in getNewBuffer is
+        // woken to end its copy.
+        lock (m_Buffers)
+        {
+          Monitor.PulseAll(m_Buffers);
+        }
         System.Diagnostics.Trace.WriteLine("書き込みスレッドが停止しました。", GetType().Name);
       }
     }
@@ -273,12 +279,22 @@ namespace ObnoDex.AsyncStreamCopy
         switch (retry)
         {
         case AskRetryResult.Retry:
+          // Once a buffer was taken for the failed stream, it and those before it are released and
+          // can't be written again, so a new stream would miss them: the error ends the copy.
+          if (buff != null)
+          {
+            throw new Exception_Unknown(e.Message);
+          }
           System.Diagnostics.Trace.WriteLine("リトライします。", GetType().Name);
-          // false makes readThread call processJob again with the same job. Buffers already
-          // written and released are not replayed.
+          // false makes readThread call processJob again with the same job.
           return false;
         case AskRetryResult.Skip:
           System.Diagnostics.Trace.WriteLine("スキップします。", GetType().Name);
+          // The rest of the job is drained, so that its buffers go back to the reader.
+          for (IOBuffer rest; (rest = job.popBuff()) != null; )
+          {
+            releaseBuffer(rest);
+          }
           return true;
         case AskRetryResult.Cancell:
         default:
@@ -315,6 +331,11 @@ namespace ObnoDex.AsyncStreamCopy
       {
         while (m_Buffers.Count == 0)
         {
+          // A stopped or cancelled writer gives no buffer back; join rethrows its error, if any.
+          if (m_StopNext || isCancelled())
+          {
+            throw new Exception_Cancelled();
+          }
           Monitor.Wait(m_Buffers);
         }
         return m_Buffers.Dequeue();
