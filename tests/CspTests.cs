@@ -59,10 +59,12 @@ public class CspTests
         CspUtil.checkKeyContainer(csp);
         CspParameters prov = CspUtil.getCspParamFromName(Strong);
         Assert.Contains(CspUtil.enumContainers(prov, false), c => c.KeyContainerName == name);
-        Assert.Contains(CspUtil.enumContainers(prov, true), c => c.KeyContainerName == name);
+        // Listing keyed containers makes no key in one that has none.
+        Assert.DoesNotContain(CspUtil.enumContainers(prov, true), c => c.KeyContainerName == name);
 
         string pub;
         using (var rsa = new RSACryptoServiceProvider(csp)) pub = rsa.ToXmlString(false);
+        Assert.Contains(CspUtil.enumContainers(prov, true), c => c.KeyContainerName == name);
         Assert.Equal(name, CspUtil.findKey(pub).KeyContainerName);
         Assert.Null(CspUtil.findKey(new RSACryptoServiceProvider(512).ToXmlString(false)));
 

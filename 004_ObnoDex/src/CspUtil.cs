@@ -151,7 +151,10 @@ namespace ObnoDex
                         {
                             try
                             {
-                                using (RSACryptoServiceProvider rsa = new RSACryptoServiceProvider(contCspParam))
+                                // UseExistingKey keeps the probe from making a key in a container that has none.
+                                CspParameters probe = new CspParameters(contCspParam.ProviderType, contCspParam.ProviderName, contCspParam.KeyContainerName);
+                                probe.Flags = CspProviderFlags.UseExistingKey;
+                                using (RSACryptoServiceProvider rsa = new RSACryptoServiceProvider(probe))
                                 {
                                     if (rsa.ToXmlString(false).Length > 0)
                                     {
