@@ -59,8 +59,12 @@ namespace ObnoDex
           cert = findCertFromStore(cert);
         }
 
-        // A private key that is not an RSA provider leaves rsa null.
+        // A private key that is not an RSA provider can't restore the key.
         System.Security.Cryptography.RSACryptoServiceProvider rsa = cert.PrivateKey as System.Security.Cryptography.RSACryptoServiceProvider;
+        if (rsa == null)
+        {
+          throw new Exception_FailKeyRestore(Exception_FailKeyRestore.Reason.NoKey);
+        }
         System.Diagnostics.Trace.WriteLine("RSA私有鍵で暗号鍵を復号します。", GetType().Name);
         byte[] decryptedKeyVal = rsa.Decrypt(wrappedKeyValue, false);
         key.Key = decryptedKeyVal;
