@@ -86,7 +86,7 @@ namespace ObnoDex
             string pass = callBack.getPassword();
             if (string.IsNullOrEmpty(pass))
             {
-                if (wrapKeys.items.Count == 0)
+                if (wrapKeys == null || wrapKeys.items.Count == 0)
                 {
                     throw new Exception_NoWrapKey();
                 }

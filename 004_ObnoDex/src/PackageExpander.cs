@@ -238,29 +238,39 @@ namespace ObnoDex
         }
 
         string fullPath = resolveEntryPath(destDir, cont.path);
-        try
+        while (true)
         {
-          FileInfo restFile = new FileInfo(fullPath);
-          if (restFile.Exists)
+          try
           {
-            restFile.CreationTime = cont.createDate;
-            restFile.LastWriteTime = cont.updateDate;
+            FileInfo restFile = new FileInfo(fullPath);
+            if (restFile.Exists)
+            {
+              restFile.CreationTime = cont.createDate;
+              restFile.LastWriteTime = cont.updateDate;
+            }
           }
-        }
-        catch (IOException ioe)
-        {
-          switch (callBack.askRetry(fullPath, ioe.Message))
+          catch (IOException ioe)
           {
-          case AskRetryResult.Retry:
-            break;
-          case AskRetryResult.Skip:
-            // Skip ends timestamp restoration for all remaining entries, not just this one. A
-            // Retry answer moves on to the next entry and does not repeat this one.
-            return;
-          default:
-            throw new Exception_Cancelled();
+            switch (callBack.askRetry(fullPath, ioe.Message))
+            {
+            case AskRetryResult.Retry:
+              // The same entry is tried again.
+              continue;
+            case AskRetryResult.Skip:
+              // Only this entry keeps the time it has.
+              break;
+            default:
+              throw new Exception_Cancelled();
+            }
           }
+          break;
         }
+      }
+
+      // Writing the files changed their folders' times, so the folders get theirs again.
+      foreach (DirInfo dir in pack.dirInfoList.dirInfos)
+      {
+        expandDir(dir, resolveEntryPath(destDir, dir.path));
       }
     }
 
@@ -322,8 +332,8 @@ namespace ObnoDex
           }
           if (restoreFileDate)
           {
-            // Timestamps are set right after creation. Creating files inside the folder later can
-            // still change LastWriteTime, and restoreFilesDate does not reset directories.
+            // Timestamps are set right after creation. Creating files inside the folder later
+            // changes LastWriteTime, so restoreFilesDate sets them again after the files.
             dirInfo.CreationTime = dir.createDate;
             dirInfo.LastWriteTime = dir.updateDate;
           }

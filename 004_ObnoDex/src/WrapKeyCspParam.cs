@@ -38,11 +38,13 @@ namespace ObnoDex
       // The container is checked before a new RSA provider is made with it.
       CspUtil.checkKeyContainer(cspParam);
 
-      RSACryptoServiceProvider rsa = new RSACryptoServiceProvider(cspParam);
-      setWrappedKeyValue(rsa.Encrypt(key.Key, false));
+      using (RSACryptoServiceProvider rsa = new RSACryptoServiceProvider(cspParam))
+      {
+        setWrappedKeyValue(rsa.Encrypt(key.Key, false));
 
-      // The public key is kept so the right container can be found later if this one fails.
-      m_PublicKeyXml = rsa.ToXmlString(false);
+        // The public key is kept so the right container can be found later if this one fails.
+        m_PublicKeyXml = rsa.ToXmlString(false);
+      }
     }
 
     public override void unwrapKey(SymmetricAlgorithm key)
@@ -69,10 +71,12 @@ namespace ObnoDex
     {
       try
       {
-        RSACryptoServiceProvider rsa = new RSACryptoServiceProvider(csp);
-        // Uses PKCS#1 v1.5 padding (false), the same as wrapKey.
-        Byte[] decryptedKeyVal = rsa.Decrypt(wrappedKeyValue, false);
-        key.Key = decryptedKeyVal;
+        using (RSACryptoServiceProvider rsa = new RSACryptoServiceProvider(csp))
+        {
+          // Uses PKCS#1 v1.5 padding (false), the same as wrapKey.
+          Byte[] decryptedKeyVal = rsa.Decrypt(wrappedKeyValue, false);
+          key.Key = decryptedKeyVal;
+        }
       }
       catch (CryptographicException e)
       {
