@@ -233,5 +233,12 @@ public class TalterioArchiveTests : IDisposable
 
         Directory.CreateDirectory(Path.Combine(root, "none"));
         Assert.Throws<InvalidDataException>(() => scanner.scan(new[] { Path.Combine(root, "none") }));
+
+        // Every folder given is deleted, not only the last one.
+        scanner = new FileScanner(worker);
+        scanner.scan(new[] { Path.Combine(tree, "sub"), Path.Combine(root, "none") });
+        File.Delete(Path.Combine(tree, "sub", "new.txt"));
+        Assert.True(scanner.deleteDirAndFiles());
+        Assert.False(Directory.Exists(Path.Combine(tree, "sub")) || Directory.Exists(Path.Combine(root, "none")));
     }
 }

@@ -110,6 +110,28 @@ public class TalterioSettingsTests : IDisposable
     }
 
     [Fact]
+    public void EditingTheSetListSavesItWithTheDefaultSetsValues()
+    {
+        MainForm f = shown(new MainForm("setA"));
+        var items = f.MainMenuStrip.Items.OfType<ToolStripMenuItem>()
+            .SelectMany(m => m.DropDownItems.OfType<ToolStripMenuItem>()).ToArray();
+        // setA's values stand in memory (with Mono's one store, as a value not saved yet).
+        s.CompressionOn = false;
+        whenShown<AddDelConfigSetForm>(d =>
+        {
+            find<TextBox>(d, "textBoxName").Text = "setB";
+            find<Button>(d, "btnAdd").PerformClick();
+            find<Button>(d, "btnOk").PerformClick();
+        });
+        items.Single(m => m.Text.StartsWith("設定セットの追加・削除")).PerformClick();
+        Assert.Equal("setA", s.SettingsKey);
+        s.SettingsKey = "";
+        s.Reload();
+        Assert.Equal(new[] { "setA", "setB" }, s.ConfigSetNames.Cast<string>());
+        Assert.True(s.CompressionOn);
+    }
+
+    [Fact]
     public void ConfigFormSavesOnOkAndRevertsOnCancel()
     {
         ConfigForm f = shown(new ConfigForm(s));
@@ -139,6 +161,12 @@ public class TalterioSettingsTests : IDisposable
         store.Open(OpenFlags.ReadWrite);
         store.Add(cert);
         store.Close();
+
+        // A chosen certificate is listed while only valid ones are shown, so it can be deleted.
+        var chosen = new WrapKeyList();
+        chosen.add(new WrapKeyListItem(cert));
+        using (var g = shown(new WrapKeyConfigForm(chosen, s)))
+            Assert.Equal(cert.Subject, find<ListView>(g, "listViewWrapKeys").Items.Cast<ListViewItem>().Single().Text);
 
         var list = new WrapKeyList();
         var f = shown(new WrapKeyConfigForm(list, s));

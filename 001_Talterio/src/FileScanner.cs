@@ -14,14 +14,14 @@ namespace Talterio
         private BackgroundWorker worker;
         public List<ObnoDex.PackageCreater.ImportFile> files;
         public List<ObnoDex.PackageCreater.ImportDir> dirs;
-        private DirectoryInfo rootDir;
+        private List<DirectoryInfo> rootDirs;
 
         public FileScanner(BackgroundWorker worker)
         {
             this.worker = worker;
             files = new List<Lib.PackageCreater.ImportFile>();
             dirs = new List<Lib.PackageCreater.ImportDir>();
-            rootDir = null;
+            rootDirs = new List<DirectoryInfo>();
         }
 
         public void scan(string[] targets)
@@ -36,7 +36,7 @@ namespace Talterio
                 DirectoryInfo dir = new DirectoryInfo(target);
                 if (dir.Exists)
                 {
-                    rootDir = dir;
+                    rootDirs.Add(dir);
                     this.scan(dir, dir.Name);
                 }
                 else
@@ -136,7 +136,7 @@ namespace Talterio
                 }
             }
 
-            if (rootDir != null)
+            foreach (DirectoryInfo rootDir in rootDirs)
             {
                 if (!deleteDirs(rootDir))
                 {

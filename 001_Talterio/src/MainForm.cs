@@ -524,11 +524,14 @@ namespace Talterio
         /// <param name="e"></param>
         private void toolStripMenuItemAddConfig_Click(object sender, EventArgs e)
         {
-            // Set names are kept under the default key, so the key is cleared while the list is
-            // edited and saved, then restored. The finally block restores it on cancel or error as
-            // well.
+            // Set names are kept under the default key, so the key is cleared, and a named set's
+            // values give way to the default set's, while the list is edited and saved; then the
+            // key is restored. The finally block restores it on cancel or error as well.
             string oldKey = settings.SettingsKey;
             settings.SettingsKey = "";
+            if (oldKey != "") {
+                settings.Reload();
+            }
             try {
                 AddDelConfigSetForm form = new AddDelConfigSetForm(settings.ConfigSetNames);
                 if (form.ShowDialog(this) == DialogResult.OK) {
@@ -545,7 +548,10 @@ namespace Talterio
                 MsgBox.reportException(this, ex);
             }
             finally {
-                settings.SettingsKey = oldKey;
+                if (settings.SettingsKey != oldKey) {
+                    settings.SettingsKey = oldKey;
+                    settings.Reload();
+                }
             }
         }
 

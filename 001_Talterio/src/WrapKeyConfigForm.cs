@@ -244,9 +244,9 @@ namespace Talterio
 			String sj = cert.Subject;
 			String iss = cert.Issuer;
 			bool b = verifyCert(cert);
-			// Invalid certificates are skipped only while the filter is on. Otherwise they are
-			// still listed, with a gray icon.
-			if (!b && checkBoxShowOnlyValidCertificate.Checked)
+			// Invalid store certificates are skipped only while the filter is on. Otherwise, and in
+			// the chosen list, they are still listed, with a gray icon.
+			if (!b && checkBoxShowOnlyValidCertificate.Checked && listView == listViewCerts)
 			{
 				Trace.WriteLine(
 					"証明書(" + cert.Subject + ")は検証に失敗しました。スキップします。",
