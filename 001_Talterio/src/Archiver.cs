@@ -31,12 +31,14 @@ namespace Talterio
             string pass = null;
             if (settings.UsePasswordDerive)
             {
-                PasswordForCreateForm dlg = new PasswordForCreateForm();
-                if (parentForm.showDlg(dlg) != DialogResult.OK)
+                using (PasswordForCreateForm dlg = new PasswordForCreateForm())
                 {
-                    throw new Exception_Cancelled();
+                    if (parentForm.showDlg(dlg) != DialogResult.OK)
+                    {
+                        throw new Exception_Cancelled();
+                    }
+                    pass = dlg.getPass();
                 }
-                pass = dlg.getPass();
             }
 
             // 保存してある保管鍵の一覧のコピー。毎回問い合わせるなら、この書庫の分だけ選ばせる
@@ -44,10 +46,12 @@ namespace Talterio
             wrapKeys.add(settings.WrapKeyList);
             if (settings.AskWrapKeyAtCreate)
             {
-                WrapKeyConfigForm dlg = new WrapKeyConfigForm(wrapKeys, settings);
-                if (parentForm.showDlg(dlg) != DialogResult.OK)
+                using (WrapKeyConfigForm dlg = new WrapKeyConfigForm(wrapKeys, settings))
                 {
-                    throw new Exception_Cancelled();
+                    if (parentForm.showDlg(dlg) != DialogResult.OK)
+                    {
+                        throw new Exception_Cancelled();
+                    }
                 }
             }
 

@@ -155,13 +155,20 @@ namespace Talterio
                 return;
             }
 
-            using (StreamWriter sw = new StreamWriter(saveErrorInfoDialog.FileName))
+            try
             {
-                sw.WriteLine("エラーメッセージ:");
-                sw.WriteLine(exception.Message);
-                sw.WriteLine();
-                sw.WriteLine("スタックとレース:");
-                sw.WriteLine(exception.StackTrace);
+                using (StreamWriter sw = new StreamWriter(saveErrorInfoDialog.FileName))
+                {
+                    sw.WriteLine("エラーメッセージ:");
+                    sw.WriteLine(exception.Message);
+                    sw.WriteLine();
+                    sw.WriteLine("スタックとレース:");
+                    sw.WriteLine(exception.StackTrace);
+                }
+            }
+            catch (Exception ex)
+            {
+                MsgBox.reportException(this, ex);
             }
 
         }
@@ -307,6 +314,8 @@ namespace Talterio
                 }
             };
             showDlg();
+            msgBox.saveErrorInfoDialog.Dispose();
+            msgBox.Dispose();
 
             return msgBox.dialogRslt;
         }

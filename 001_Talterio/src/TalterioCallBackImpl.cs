@@ -101,13 +101,15 @@ namespace Talterio
 
         public string getPassword()
         {
-            PasswordForExpandForm dlg = new PasswordForExpandForm();
-            DialogResult rslt = worker.parentForm.showDlg(dlg);
-            if (rslt != DialogResult.OK)
+            using (PasswordForExpandForm dlg = new PasswordForExpandForm())
             {
-                throw new Exception_Cancelled();
+                DialogResult rslt = worker.parentForm.showDlg(dlg);
+                if (rslt != DialogResult.OK)
+                {
+                    throw new Exception_Cancelled();
+                }
+                return dlg.getPass();
             }
-            return dlg.getPass();
         }
     }
 }

@@ -214,16 +214,18 @@ namespace Talterio
 				{
 					name = ((ComboItem<String>)comboBoxStoreName.SelectedItem).value;
 				}
-				X509Store st = new X509Store(name, loc);
-				// The store is opened read-only because the dialog only lists certificates and
-				// never changes the store.
-				st.Open(OpenFlags.ReadOnly);
-
-				listViewCerts.Items.Clear();
-				//現在ストアにある証明書を追加する。
-				foreach (X509Certificate2 cert in st.Certificates)
+				using (X509Store st = new X509Store(name, loc))
 				{
-					addCert(cert, listViewCerts,cert);
+					// The store is opened read-only because the dialog only lists certificates and
+					// never changes the store.
+					st.Open(OpenFlags.ReadOnly);
+
+					listViewCerts.Items.Clear();
+					//現在ストアにある証明書を追加する。
+					foreach (X509Certificate2 cert in st.Certificates)
+					{
+						addCert(cert, listViewCerts,cert);
+					}
 				}
 			}
 			catch (Exception ex)
