@@ -191,13 +191,13 @@ namespace Talterio.CapiLib
 
 			try
 			{
-				// This lookup only checks that the key exists; the Key it returns is not kept.
-				this.getKey(C.CapiImports.AT_KEYEXCHANGE);
+				// This lookup only checks that the key exists; the Key it returns is disposed.
+				this.getKey(C.CapiImports.AT_KEYEXCHANGE).Dispose();
 				result = C.CapiImports.AT_KEYEXCHANGE;
 			}
 			catch(Exception_NoKey)
 			{
-				this.getKey(C.CapiImports.AT_SIGNATURE);
+				this.getKey(C.CapiImports.AT_SIGNATURE).Dispose();
 				result = C.CapiImports.AT_SIGNATURE;
 			}
 
