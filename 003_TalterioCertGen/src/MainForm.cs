@@ -483,7 +483,7 @@ namespace Talterio.CertGen
         /// </summary>
         private KeyContainer genKeyCont(bool exportable)
         {
-            KeyContainer pubKeyCont = null;
+            KeyContainer keyCont = null;
 
             // 新しい鍵コンテナを作成できるまで、作成を試行する
             while (true)
@@ -491,7 +491,7 @@ namespace Talterio.CertGen
                 try
                 {
                     string name = Guid.NewGuid().ToString();
-                    pubKeyCont = KeyContainer.createNewContainer(settings.ProviderName, name);
+                    keyCont = KeyContainer.createNewContainer(settings.ProviderName, name);
                     break;
                 }
                 catch (Exception_KeyContainerAlreadyExists)
@@ -501,8 +501,8 @@ namespace Talterio.CertGen
             }
             // Key size and provider come from user settings. The default is kb2048 with the
             // Microsoft Enhanced provider.
-            pubKeyCont.generateKey(settings.KeyBits, exportable);
-            return pubKeyCont;
+            keyCont.generateKey(settings.KeyBits, exportable);
+            return keyCont;
         }
 
         // subjectDn は Common-Name を含むDNName
