@@ -472,8 +472,7 @@ namespace Talterio.CertGen
         private byte[] exportPkcs12(X509Certificate2[] certsArray, string pass)
         {
             X509Certificate2Collection collection = new X509Certificate2Collection(certsArray);
-            byte[] exportedPkcs12 = collection.Export(X509ContentType.Pkcs12, pass);
-            return exportedPkcs12;
+            return collection.Export(X509ContentType.Pkcs12, pass);
         }
 
 
@@ -537,8 +536,7 @@ namespace Talterio.CertGen
             X509KeyUsageExtension keyUsageExt = new X509KeyUsageExtension(keyUsageFlag, true);
             certSigner.add(keyUsageExt);
             
-            X509Certificate2 cert = certSigner.sign(signKeyCont);
-            return cert;
+            return certSigner.sign(signKeyCont);
         }
     }
 }
