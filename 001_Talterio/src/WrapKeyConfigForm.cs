@@ -243,20 +243,20 @@ namespace Talterio
 
 		private ListViewItem addCert(X509Certificate2 cert, ListView listView, object tag)
 		{
-			String sj = cert.Subject;
-			String iss = cert.Issuer;
-			bool b = verifyCert(cert);
+			String subject = cert.Subject;
+			String issuer = cert.Issuer;
+			bool valid = verifyCert(cert);
 			// Invalid store certificates are skipped only while the filter is on. Otherwise, and in
 			// the chosen list, they are still listed, with a gray icon.
-			if (!b && checkBoxShowOnlyValidCertificate.Checked && listView == listViewCerts)
+			if (!valid && checkBoxShowOnlyValidCertificate.Checked && listView == listViewCerts)
 			{
 				Trace.WriteLine(
 					"証明書(" + cert.Subject + ")は検証に失敗しました。スキップします。",
 					GetType().Name);
 				return null;
 			}
-			Trace.WriteLineIf(b, "証明書(" + cert.Subject + ")は有効な証明書でした。", GetType().Name);
-			Trace.WriteLineIf(!b, "証明書(" + cert.Subject + ")は無効な証明書でした。", GetType().Name);
+			Trace.WriteLineIf(valid, "証明書(" + cert.Subject + ")は有効な証明書でした。", GetType().Name);
+			Trace.WriteLineIf(!valid, "証明書(" + cert.Subject + ")は無効な証明書でした。", GetType().Name);
 			//証明書ストアに保存されているかどうか
 			int image;
 			try
@@ -264,14 +264,14 @@ namespace Talterio
 				// Only the throw matters here. If findCertFromStore throws, the "without key"
 				// image is used instead; the return value is ignored.
 				WrapKeyCertParam.findCertFromStore(cert);
-				image = (b) ? CertWithKeyImageIndex : GrayCertWithKeyImageIndex;
+				image = (valid) ? CertWithKeyImageIndex : GrayCertWithKeyImageIndex;
 			}
 			catch (Exception)
 			{
-				image = (b) ? CertWithoutKeyImageIndex : GrayCertWithoutKeyImageIndex;
+				image = (valid) ? CertWithoutKeyImageIndex : GrayCertWithoutKeyImageIndex;
 			}
 
-			ListViewItem newItem = new ListViewItem(new String[] { sj, iss }, image);
+			ListViewItem newItem = new ListViewItem(new String[] { subject, issuer }, image);
 
 			newItem.Tag = tag;
 			listView.Items.Add(newItem);
