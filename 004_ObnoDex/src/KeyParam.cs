@@ -1,7 +1,6 @@
 using System;
 using System.Security.Cryptography;
 using System.Text;
-using Lib = ObnoDex;
 
 namespace ObnoDex
 {
@@ -54,7 +53,7 @@ namespace ObnoDex
 
     void constructUseProperties()
     {
-      Lib.Properties.Settings s = Properties.Settings.Default;
+      Properties.Settings s = Properties.Settings.Default;
       m_DeriveSaltBytes = s.PasswordDeriveSaltBytes;
       // 乱数生成器でsalt生成するやつをメンバから作る
       if (String.IsNullOrEmpty(s.RNDCryptProvider))
