@@ -31,7 +31,7 @@ namespace Talterio
         private FolderBrowserDialog archiveFolderSelectDlg;
         private OpenFileDialog expandFileSelectDlg;
         private Label labelDragAndDrop;
-        private ToolStripMenuItem toolStripMenuItemWarpKeyConfig;
+        private ToolStripMenuItem toolStripMenuItemWrapKeyConfig;
         private SaveFileDialog createFileDlg;
         private FolderBrowserDialog expandFolderSelectDlg;
         private ToolStripSeparator toolStripSeparator2;
@@ -79,7 +79,7 @@ namespace Talterio
             this.toolStripSeparator1 = new ToolStripSeparator();
             this.ExitXToolStripMenuItem = new ToolStripMenuItem();
             this.OptionToolStripMenuItem = new ToolStripMenuItem();
-            this.toolStripMenuItemWarpKeyConfig = new ToolStripMenuItem();
+            this.toolStripMenuItemWrapKeyConfig = new ToolStripMenuItem();
             this.toolStripMenuItemConfig = new ToolStripMenuItem();
             this.toolStripSeparator2 = new ToolStripSeparator();
             this.toolStripMenuItemAddDelConfigSet = new ToolStripMenuItem();
@@ -162,7 +162,7 @@ namespace Talterio
             // OptionToolStripMenuItem
             // 
             this.OptionToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] {
-                this.toolStripMenuItemWarpKeyConfig,
+                this.toolStripMenuItemWrapKeyConfig,
                 this.toolStripMenuItemConfig,
                 this.toolStripSeparator2,
                 this.toolStripMenuItemAddDelConfigSet,
@@ -172,12 +172,12 @@ namespace Talterio
             this.OptionToolStripMenuItem.Size = new Size(99, 22);
             this.OptionToolStripMenuItem.Text = "オプション(&O)";
             // 
-            // toolStripMenuItemWarpKeyConfig
+            // toolStripMenuItemWrapKeyConfig
             // 
-            this.toolStripMenuItemWarpKeyConfig.Name = "toolStripMenuItemWarpKeyConfig";
-            this.toolStripMenuItemWarpKeyConfig.Size = new Size(275, 22);
-            this.toolStripMenuItemWarpKeyConfig.Text = "証明書の選択(&R)...";
-            this.toolStripMenuItemWarpKeyConfig.Click += new EventHandler(this.toolStripMenuItemWrapKeyConfig_Click);
+            this.toolStripMenuItemWrapKeyConfig.Name = "toolStripMenuItemWrapKeyConfig";
+            this.toolStripMenuItemWrapKeyConfig.Size = new Size(275, 22);
+            this.toolStripMenuItemWrapKeyConfig.Text = "証明書の選択(&R)...";
+            this.toolStripMenuItemWrapKeyConfig.Click += new EventHandler(this.toolStripMenuItemWrapKeyConfig_Click);
             // 
             // toolStripMenuItemConfig
             // 
