@@ -65,9 +65,9 @@ namespace ObnoDex.AsyncStreamCopy
     private Queue<Job> m_JobQueue;
     private Queue<IOBuffer> m_Buffers;
     /// <summary>
-    /// Despite its name, this thread writes the output files.
+    /// This thread writes the output files.
     /// </summary>
-    private Thread m_ReadThread;
+    private Thread m_WriteThread;
     private bool m_StopNext;
     private CallBackInterface m_Callback;
     private IsCancelled isCancelled;
@@ -97,8 +97,8 @@ namespace ObnoDex.AsyncStreamCopy
 
       // 書き込みスレッドの作成と起動
       m_StopNext = false;
-      m_ReadThread = new Thread(readThread);
-      m_ReadThread.Start(); // 別スレッドで動き始める。
+      m_WriteThread = new Thread(writeThread);
+      m_WriteThread.Start(); // 別スレッドで動き始める。
     }
 
     public void copyAsync(Stream src, OStrFactoryIf fact)
@@ -168,7 +168,7 @@ namespace ObnoDex.AsyncStreamCopy
       }
     }
 
-    public void readThread()
+    public void writeThread()
     {
       try
       {
@@ -286,7 +286,7 @@ namespace ObnoDex.AsyncStreamCopy
             throw new Exception_Unknown(e.Message);
           }
           System.Diagnostics.Trace.WriteLine("リトライします。", GetType().Name);
-          // false makes readThread call processJob again with the same job.
+          // false makes writeThread call processJob again with the same job.
           return false;
         case AskRetryResult.Skip:
           System.Diagnostics.Trace.WriteLine("スキップします。", GetType().Name);
@@ -400,7 +400,7 @@ namespace ObnoDex.AsyncStreamCopy
         Monitor.PulseAll(this);
       }
 
-      m_ReadThread.Join();
+      m_WriteThread.Join();
 
       if (m_Exception != null)
       {
