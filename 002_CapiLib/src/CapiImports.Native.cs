@@ -17,7 +17,7 @@ internal partial class CapiImports
 	[FixedAddressValueTypeAttribute]
 	internal static vc_attributes.AccessType writeAccessValue0;
 	[FixedAddressValueTypeAttribute]
-	internal static b.Progress.State initializationProgress0;
+	internal static CrtImplementationDetails.Progress.State initializationProgress0;
 	[FixedAddressValueTypeAttribute]
 	internal static double infinityValue;
 	[FixedAddressValueTypeAttribute]
@@ -33,17 +33,17 @@ internal partial class CapiImports
 	[FixedAddressValueTypeAttribute]
 	internal static vc_attributes.AccessType readAccessValue0;
 	[FixedAddressValueTypeAttribute]
-	internal static b.Progress.State initializationProgress3;
+	internal static CrtImplementationDetails.Progress.State initializationProgress3;
 	[FixedAddressValueTypeAttribute]
 	internal static vc_attributes.YesNoMaybe noValue0;
 	[FixedAddressValueTypeAttribute]
-	internal static b.Progress.State initializationProgress1;
+	internal static CrtImplementationDetails.Progress.State initializationProgress1;
 	[FixedAddressValueTypeAttribute]
 	internal static Int32 exitCallbackStarted;
 	[FixedAddressValueTypeAttribute]
 	internal static Int32 exitHandlersEnabled;
 	[FixedAddressValueTypeAttribute]
-	internal static b.Progress.State initializationProgress2;
+	internal static CrtImplementationDetails.Progress.State initializationProgress2;
 	[FixedAddressValueTypeAttribute]
 	internal static vc_attributes.AccessType writeAccessValue1;
 	[FixedAddressValueTypeAttribute]
@@ -739,29 +739,29 @@ internal partial class CapiImports
 
 	internal static void InitInitializationProgress0()
 	{
-		initializationProgress0 = default(b.Progress.State);
+		initializationProgress0 = default(CrtImplementationDetails.Progress.State);
 	}
 
 	internal static void InitInitializationProgress1()
 	{
-		initializationProgress1 = default(b.Progress.State);
+		initializationProgress1 = default(CrtImplementationDetails.Progress.State);
 	}
 
 	internal static void InitInitializationProgress2()
 	{
-		initializationProgress2 = default(b.Progress.State);
+		initializationProgress2 = default(CrtImplementationDetails.Progress.State);
 	}
 
 	internal static void InitInitializationProgress3()
 	{
-		initializationProgress3 = default(b.Progress.State);
+		initializationProgress3 = default(CrtImplementationDetails.Progress.State);
 	}
 
 	/// <summary>
 	/// A stored value of -1 means no context is held. The method deactivates and releases the
 	/// context once, then writes -1 back, so a second call does nothing.
 	/// </summary>
-	internal static unsafe void ReleaseActivationContext(b.ActivationContext* p)
+	internal static unsafe void ReleaseActivationContext(CrtImplementationDetails.ActivationContext* p)
 	{
 		if (*((Int64*)p) != -1L)
 		{
@@ -778,7 +778,7 @@ internal partial class CapiImports
 	/// reports the unload-specific text.
 	/// </summary>
 	[DebuggerStepThroughAttribute]
-	internal static unsafe void RegisterUnloadHandler(b.LanguageSupport* p)
+	internal static unsafe void RegisterUnloadHandler(CrtImplementationDetails.LanguageSupport* p)
 	{
 		SetHandleTarget((OpaqueLongBlock8F*)p, "The C++ module failed to load during registration for the unload events.\n");
 		RegisterModuleUninitializer(new EventHandler(OnProcessExit));
@@ -810,7 +810,7 @@ internal partial class CapiImports
 	/// </summary>
 	[ReliabilityContractAttribute(Consistency.WillNotCorruptState, Cer.Success)]
 	[DebuggerStepThroughAttribute]
-	internal static unsafe void CleanupAfterFailure(b.LanguageSupport* p, Exception innerException)
+	internal static unsafe void CleanupAfterFailure(CrtImplementationDetails.LanguageSupport* p, Exception innerException)
 	{
 		try
 		{
@@ -834,7 +834,7 @@ internal partial class CapiImports
 	/// </summary>
 	[DebuggerStepThroughAttribute]
 	[ReliabilityContractAttribute(Consistency.WillNotCorruptState, Cer.Success)]
-	internal static unsafe void InitializeLanguageSupport(b.LanguageSupport* p)
+	internal static unsafe void InitializeLanguageSupport(CrtImplementationDetails.LanguageSupport* p)
 	{
 		try
 		{
@@ -857,13 +857,13 @@ internal partial class CapiImports
 		}
 	}
 
-	internal static unsafe b.LanguageSupport* ConstructLanguageSupport(b.LanguageSupport* p)
+	internal static unsafe CrtImplementationDetails.LanguageSupport* ConstructLanguageSupport(CrtImplementationDetails.LanguageSupport* p)
 	{
 		AllocHandle((OpaqueLongBlock8F*)p);
 		return p;
 	}
 
-	internal static unsafe void DestructLanguageSupport(b.LanguageSupport* p)
+	internal static unsafe void DestructLanguageSupport(CrtImplementationDetails.LanguageSupport* p)
 	{
 		FreeHandle((OpaqueLongBlock8F*)p);
 	}
@@ -1443,7 +1443,7 @@ internal partial class CapiImports
 	[DebuggerStepThroughAttribute]
 	internal static ModuleHandle GetCurrentModuleHandle()
 	{
-		return typeof(b.ThisModule).Module.ModuleHandle;
+		return typeof(CrtImplementationDetails.ThisModule).Module.ModuleHandle;
 	}
 
 	/// <summary>

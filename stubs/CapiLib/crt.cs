@@ -1,5 +1,5 @@
 // Stands in for the Visual C++ 2008 C runtime's parts that a C++/CLI assembly carries in itself
-// (msvcm90's <CrtImplementationDetails>, here b.*; <CppImplementationDetails>' static arrays,
+// (msvcm90's <CrtImplementationDetails>; <CppImplementationDetails>' static arrays,
 // here a.*; the RTTI and exception records, type_info and the per-AppDomain exit list) and that
 // Module1 names: the types with their 64-bit sizes and the runtime members Module1 calls.
 
@@ -13,7 +13,7 @@ namespace a
 	internal struct du { }
 }
 
-namespace b
+namespace CrtImplementationDetails
 {
 	internal struct Progress
 	{
@@ -171,7 +171,7 @@ namespace Talterio.CapiLib
 		/// The per-AppDomain part of the module start: the exit list, the flags the exit path reads,
 		/// then the unload registration.
 		/// </summary>
-		internal static unsafe void InitializeModule(b.LanguageSupport* p)
+		internal static unsafe void InitializeModule(CrtImplementationDetails.LanguageSupport* p)
 		{
 			_initatexit_app_domain();
 			initializedFlag = true;
@@ -179,7 +179,7 @@ namespace Talterio.CapiLib
 			RegisterUnloadHandler(p);
 		}
 
-		internal static unsafe void DeactivateContext(b.ActivationContext* p)
+		internal static unsafe void DeactivateContext(CrtImplementationDetails.ActivationContext* p)
 		{
 			DeactivateActCtx(0u, p->cookie);
 		}
