@@ -567,8 +567,8 @@ namespace Talterio
             // must equal the set name exactly.
             try {
                 // toolStripMenuItemSelectConfigSetのサブメニュー項目でCheckedなものをFalseに変更する
-                ToolStripMenuItem tsDefItem = sender as ToolStripMenuItem;
-                if (tsDefItem == null) {
+                ToolStripMenuItem clickedItem = sender as ToolStripMenuItem;
+                if (clickedItem == null) {
                     return;
                 }
                 ToolStripMenuItem menu = toolStripMenuItemSelectConfigSet;
@@ -582,12 +582,12 @@ namespace Talterio
                     }
                 }
                 // 自分のCheckedをTrueに変更
-                tsDefItem.Checked = true;
-                if (tsDefItem.Equals(toolStripMenuItemDefaultConfig)) {
+                clickedItem.Checked = true;
+                if (clickedItem.Equals(toolStripMenuItemDefaultConfig)) {
                     settings.SettingsKey = "";
                 }
                 else {
-                    settings.SettingsKey = tsDefItem.Text;
+                    settings.SettingsKey = clickedItem.Text;
                 }
                 // Reload replaces the in-memory values with the stored ones of the new key,
                 // dropping unsaved edits.
