@@ -105,7 +105,7 @@ internal partial class CapiImports
 	[FixedAddressValueTypeAttribute]
 	internal static _s__RTTICompleteObjectLocator2 completeObjectLocator0;
 	[FixedAddressValueTypeAttribute]
-	internal static a.o auxObjectValue;
+	internal static CppImplementationDetails.o auxObjectValue;
 	[FixedAddressValueTypeAttribute]
 	internal static vc_attributes.AccessType writeAccessValue5;
 	[FixedAddressValueTypeAttribute]
@@ -145,17 +145,17 @@ internal partial class CapiImports
 	[FixedAddressValueTypeAttribute]
 	internal static OpaqueBlock36 opaqueBlock36Value0;
 	[FixedAddressValueTypeAttribute]
-	internal static a.ab auxBlockValue0;
+	internal static CppImplementationDetails.ab auxBlockValue0;
 	[FixedAddressValueTypeAttribute]
 	internal static OpaqueIntBlock20A opaqueIntBlock20AValue;
 	[FixedAddressValueTypeAttribute]
-	internal static a.ab auxBlockValue1;
+	internal static CppImplementationDetails.ab auxBlockValue1;
 	[FixedAddressValueTypeAttribute]
 	internal static _s__RTTICompleteObjectLocator2 completeObjectLocator1;
 	[FixedAddressValueTypeAttribute]
 	internal static _s__ThrowInfo throwInfo0;
 	[FixedAddressValueTypeAttribute]
-	internal static a.ab auxBlockValue2;
+	internal static CppImplementationDetails.ab auxBlockValue2;
 	[FixedAddressValueTypeAttribute]
 	internal static _s__RTTIBaseClassDescriptor2 baseClassDescriptor1;
 	[FixedAddressValueTypeAttribute]
@@ -255,7 +255,7 @@ internal partial class CapiImports
 	[FixedAddressValueTypeAttribute]
 	internal static _s__RTTICompleteObjectLocator2 completeObjectLocator4;
 	[FixedAddressValueTypeAttribute]
-	internal static a.ab auxBlockValue3;
+	internal static CppImplementationDetails.ab auxBlockValue3;
 	[FixedAddressValueTypeAttribute]
 	internal static _s__CatchableType catchableType2;
 	[FixedAddressValueTypeAttribute]
@@ -291,9 +291,9 @@ internal partial class CapiImports
 	[FixedAddressValueTypeAttribute]
 	internal static _s__RTTICompleteObjectLocator2 completeObjectLocator6;
 	[FixedAddressValueTypeAttribute]
-	internal static a.ab auxBlockValue4;
+	internal static CppImplementationDetails.ab auxBlockValue4;
 	[FixedAddressValueTypeAttribute]
-	internal static a.ab auxBlockValue5;
+	internal static CppImplementationDetails.ab auxBlockValue5;
 	[FixedAddressValueTypeAttribute]
 	internal static unsafe sbyte* namePointer1;
 	[FixedAddressValueTypeAttribute]
@@ -319,7 +319,7 @@ internal partial class CapiImports
 	[FixedAddressValueTypeAttribute]
 	internal static _s__RTTIBaseClassDescriptor2 baseClassDescriptor7;
 	[FixedAddressValueTypeAttribute]
-	internal static a.ab auxBlockValue6;
+	internal static CppImplementationDetails.ab auxBlockValue6;
 	[FixedAddressValueTypeAttribute]
 	internal static OpaqueIntBlock28B opaqueIntBlock28BValue3;
 	[FixedAddressValueTypeAttribute]
@@ -355,9 +355,9 @@ internal partial class CapiImports
 	[FixedAddressValueTypeAttribute]
 	internal static _s__RTTIBaseClassDescriptor2 baseClassDescriptor10;
 	[FixedAddressValueTypeAttribute]
-	internal static a.ab auxBlockValue7;
+	internal static CppImplementationDetails.ab auxBlockValue7;
 	[FixedAddressValueTypeAttribute]
-	internal static a.ab auxBlockValue8;
+	internal static CppImplementationDetails.ab auxBlockValue8;
 	[FixedAddressValueTypeAttribute]
 	internal static _s__RTTIBaseClassDescriptor2 baseClassDescriptor11;
 	[FixedAddressValueTypeAttribute]
@@ -383,7 +383,7 @@ internal partial class CapiImports
 	[FixedAddressValueTypeAttribute]
 	internal static _s__RTTIClassHierarchyDescriptor classHierarchyDescriptor12;
 	[FixedAddressValueTypeAttribute]
-	internal static a.ab auxBlockValue9;
+	internal static CppImplementationDetails.ab auxBlockValue9;
 	[FixedAddressValueTypeAttribute]
 	internal static vc_attributes.AccessType noAccessValue10;
 	[FixedAddressValueTypeAttribute]
@@ -395,13 +395,13 @@ internal partial class CapiImports
 	[FixedAddressValueTypeAttribute]
 	internal static _s__RTTIBaseClassDescriptor2 baseClassDescriptor16;
 	[FixedAddressValueTypeAttribute]
-	internal static a.ab auxBlockValue10;
+	internal static CppImplementationDetails.ab auxBlockValue10;
 	[FixedAddressValueTypeAttribute]
 	internal static OpaqueBlock46 opaqueBlock46Value;
 	[FixedAddressValueTypeAttribute]
 	internal static OpaqueBlock40 opaqueBlock40Value1;
 	[FixedAddressValueTypeAttribute]
-	internal static a.ab auxBlockValue11;
+	internal static CppImplementationDetails.ab auxBlockValue11;
 	[FixedAddressValueTypeAttribute]
 	internal static _s__RTTICompleteObjectLocator2 completeObjectLocator14;
 	[FixedAddressValueTypeAttribute]
@@ -415,11 +415,11 @@ internal partial class CapiImports
 	[FixedAddressValueTypeAttribute]
 	internal static _s__RTTICompleteObjectLocator2 completeObjectLocator15;
 	[FixedAddressValueTypeAttribute]
-	internal static a.ab auxBlockValue12;
+	internal static CppImplementationDetails.ab auxBlockValue12;
 	[FixedAddressValueTypeAttribute]
 	internal static OpaqueIntBlock12 opaqueIntBlock12Value2;
 	[FixedAddressValueTypeAttribute]
-	internal static a.du auxRecordValue;
+	internal static CppImplementationDetails.du auxRecordValue;
 	[FixedAddressValueTypeAttribute]
 	internal static _s__RTTICompleteObjectLocator2 completeObjectLocator16;
 	[FixedAddressValueTypeAttribute]
@@ -445,7 +445,7 @@ internal partial class CapiImports
 	[FixedAddressValueTypeAttribute]
 	internal static _s__RTTICompleteObjectLocator2 completeObjectLocator17;
 	[FixedAddressValueTypeAttribute]
-	internal static a.ab auxBlockValue13;
+	internal static CppImplementationDetails.ab auxBlockValue13;
 	[FixedAddressValueTypeAttribute]
 	internal static _s__RTTIBaseClassDescriptor2 baseClassDescriptor17;
 	[FixedAddressValueTypeAttribute]
@@ -457,17 +457,17 @@ internal partial class CapiImports
 	[FixedAddressValueTypeAttribute]
 	internal static OpaqueBlock43 opaqueBlock43Value0;
 	[FixedAddressValueTypeAttribute]
-	internal static a.ab auxBlockValue14;
+	internal static CppImplementationDetails.ab auxBlockValue14;
 	[FixedAddressValueTypeAttribute]
 	internal static OpaqueBlock43 opaqueBlock43Value1;
 	[FixedAddressValueTypeAttribute]
-	internal static a.ab auxBlockValue15;
+	internal static CppImplementationDetails.ab auxBlockValue15;
 	[FixedAddressValueTypeAttribute]
 	internal static OpaqueIntBlock20B opaqueIntBlock20BValue7;
 	[FixedAddressValueTypeAttribute]
 	internal static _s__RTTIClassHierarchyDescriptor classHierarchyDescriptor18;
 	[FixedAddressValueTypeAttribute]
-	internal static a.ab auxBlockValue16;
+	internal static CppImplementationDetails.ab auxBlockValue16;
 	[FixedAddressValueTypeAttribute]
 	internal static _s__RTTICompleteObjectLocator2 completeObjectLocator18;
 
