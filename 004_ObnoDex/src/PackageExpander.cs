@@ -278,7 +278,6 @@ namespace ObnoDex
     private List<string> expandDirs(string destDir, PackageReader pack)
     {
       List<string> topDirList = new List<string>();
-      string dirSep = "" + Path.DirectorySeparatorChar;
       foreach (DirInfo dir in pack.dirInfoList.dirInfos)
       {
         if (callBack.isCancelled())
@@ -371,13 +370,11 @@ namespace ObnoDex
 
       // 鍵の暗号化方式毎に、復元を試みる
       // 証明書のほうが優先順位が高い
-      bool fstResult = restoreKeyFromWrapKey(keyList, protectionKey);
-      if (fstResult)
+      if (restoreKeyFromWrapKey(keyList, protectionKey))
       {
         return protectionKey;
       }
-      bool scdResult = restoreKeyFromPass(keyList, protectionKey);
-      if (scdResult)
+      if (restoreKeyFromPass(keyList, protectionKey))
       {
         return protectionKey;
       }
