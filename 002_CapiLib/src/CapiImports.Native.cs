@@ -2001,7 +2001,7 @@ internal partial class CapiImports
 	{
 	}
 
-	internal static unsafe c.FAutoRelease* ConstructAutoRelease(c.FAutoRelease* r, ulong p)
+	internal static unsafe Functors.FAutoRelease* ConstructAutoRelease(Functors.FAutoRelease* r, ulong p)
 	{
 		*((Int64*)r) = (Int64)p;
 		return r;
@@ -2011,7 +2011,7 @@ internal partial class CapiImports
 	/// A zero value marks no context acquired. A non-zero value is released with flags 0. The slot
 	/// is not cleared afterwards.
 	/// </summary>
-	internal static unsafe void ReleaseCryptContext(c.FAutoRelease* p)
+	internal static unsafe void ReleaseCryptContext(Functors.FAutoRelease* p)
 	{
 		if (*((Int64*)p) != 0L)
 		{
@@ -2050,7 +2050,7 @@ internal partial class CapiImports
 	/// GCHandle. Returning true continues the enumeration.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe Boolean AddProviderParameters(c.FEnumProvFunc* p, String name, UInt32 type)
+	internal static unsafe Boolean AddProviderParameters(Functors.FEnumProvFunc* p, String name, UInt32 type)
 	{
 		CspParameters cspParameters = new CspParameters();
 		cspParameters.ProviderName = name;
@@ -2060,7 +2060,7 @@ internal partial class CapiImports
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe Boolean AddContainerParameters(c.FEnumContFunc* p, CspParameters para)
+	internal static unsafe Boolean AddContainerParameters(Functors.FEnumContFunc* p, CspParameters para)
 	{
 		GetParameterList((OpaqueLongBlock8C*)p).Add(para);
 		return true;
@@ -2071,7 +2071,7 @@ internal partial class CapiImports
 	/// silently. The method always returns true, so enumeration continues past failures.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe Boolean TryOpenKeyContainer(c.FEnumContOnlyKeyExitFunc* p, CspParameters para)
+	internal static unsafe Boolean TryOpenKeyContainer(Functors.FEnumContOnlyKeyExitFunc* p, CspParameters para)
 	{
 		Talterio.CapiLib.KeyContainer keyContainer = null;
 		try
@@ -2092,7 +2092,7 @@ internal partial class CapiImports
 	/// throws.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe Boolean KeyBytesEqual(c.FFindKeyContFunc* p, Byte[] lhv, Byte[] rhv)
+	internal static unsafe Boolean KeyBytesEqual(Functors.FFindKeyContFunc* p, Byte[] lhv, Byte[] rhv)
 	{
 		if (lhv.Length != rhv.Length)
 		{
@@ -2112,17 +2112,17 @@ internal partial class CapiImports
 	/// Freeing the handle drops only the handle. The list itself stays alive for as long as other
 	/// references to it exist.
 	/// </summary>
-	internal static unsafe void DestroyProviderEnumerator(c.FEnumProvFunc* p)
+	internal static unsafe void DestroyProviderEnumerator(Functors.FEnumProvFunc* p)
 	{
 		FreeParameterListHandle((OpaqueLongBlock8C*)p);
 	}
 
-	internal static unsafe void DestroyKeyContainerFilter(c.FEnumContOnlyKeyExitFunc* p)
+	internal static unsafe void DestroyKeyContainerFilter(Functors.FEnumContOnlyKeyExitFunc* p)
 	{
 		FreeParameterListHandle((OpaqueLongBlock8C*)p);
 	}
 
-	internal static unsafe void DestroyContainerEnumerator(c.FEnumContFunc* p)
+	internal static unsafe void DestroyContainerEnumerator(Functors.FEnumContFunc* p)
 	{
 		FreeParameterListHandle((OpaqueLongBlock8C*)p);
 	}

@@ -2,7 +2,7 @@ using System.Runtime.InteropServices;
 
 // 関数オブジェクト(無名名前空間)
 // FAutoRelease は HCRYPTPROV を、他は gcroot<List<CspParameters^>^> を 8 byte で保持する
-namespace c
+namespace Talterio.CapiLib.Functors
 {
 	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct FAutoRelease { }
 	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct FEnumProvFunc { }

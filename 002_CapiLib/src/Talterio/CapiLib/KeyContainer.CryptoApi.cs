@@ -17,7 +17,7 @@ namespace Talterio.CapiLib
 		public static unsafe CspParameters[] enumProviders()
 		{
 			List<CspParameters> result = new List<CspParameters>();
-			c.FEnumProvFunc func;
+			Functors.FEnumProvFunc func;
 			CapiImports.SetParameterList(CapiImports.AllocParameterListHandle((OpaqueLongBlock8C*)&func), result);
 			try
 			{
@@ -58,9 +58,9 @@ namespace Talterio.CapiLib
 		{
 			CspParameters info = new CspParameters((Int32)provType, providerName);
 			List<CspParameters> result = new List<CspParameters>();
-			c.FEnumContFunc all;
-			c.FEnumContOnlyKeyExitFunc keyExist;
-			c.FAutoRelease prov;
+			Functors.FEnumContFunc all;
+			Functors.FEnumContOnlyKeyExitFunc keyExist;
+			Functors.FAutoRelease prov;
 			CapiImports.SetParameterList(CapiImports.AllocParameterListHandle((OpaqueLongBlock8C*)&all), result);
 			CapiImports.SetParameterList(CapiImports.AllocParameterListHandle((OpaqueLongBlock8C*)&keyExist), result);
 			try
@@ -117,7 +117,7 @@ namespace Talterio.CapiLib
 		{
 			UInt32 min = 1;
 			UInt32 max = 0;
-			c.FAutoRelease prov;
+			Functors.FAutoRelease prov;
 			CapiImports.ConstructAutoRelease(&prov, CapiImports.acquireContext(new CspParameters((Int32)provType, providerName), CapiImports.CRYPT_VERIFYCONTEXT));
 			try
 			{
