@@ -1502,22 +1502,22 @@ internal partial class CapiImports
 		return p;
 	}
 
-	internal static unsafe void DestroyOwnedBuffer(Talterio.CapiLib.bf* p)
+	internal static unsafe void DestroyOwnedBuffer(Talterio.CapiLib.ByteBufferOwner* p)
 	{
 		ReleaseOwnedBuffer(p);
 	}
 
-	internal static unsafe byte* GetOwnedBuffer(Talterio.CapiLib.bf* p)
+	internal static unsafe byte* GetOwnedBuffer(Talterio.CapiLib.ByteBufferOwner* p)
 	{
 		return (byte*)(*((Int64*)p));
 	}
 
-	internal static unsafe void DestroyOwnedString(Talterio.CapiLib.bg* p)
+	internal static unsafe void DestroyOwnedString(Talterio.CapiLib.StringOwner* p)
 	{
 		ReleaseOwnedString(p);
 	}
 
-	internal static unsafe SByte* GetOwnedString(Talterio.CapiLib.bg* p)
+	internal static unsafe SByte* GetOwnedString(Talterio.CapiLib.StringOwner* p)
 	{
 		return (SByte*)(*((Int64*)p));
 	}
@@ -1594,7 +1594,7 @@ internal partial class CapiImports
 		free((void*)p);
 	}
 
-	internal static unsafe Talterio.CapiLib.bg* DereferenceIterator(std.bb.bd* p)
+	internal static unsafe Talterio.CapiLib.StringOwner* DereferenceIterator(std.bb.bd* p)
 	{
 		return DereferenceConstIterator((std.bb.bc*)p);
 	}
@@ -1631,7 +1631,7 @@ internal partial class CapiImports
 		return p;
 	}
 
-	internal static unsafe void ConstructElement(NativeCopyableA* p, Talterio.CapiLib.bg* _Ptr, Talterio.CapiLib.bg* _Val)
+	internal static unsafe void ConstructElement(NativeCopyableA* p, Talterio.CapiLib.StringOwner* _Ptr, Talterio.CapiLib.StringOwner* _Val)
 	{
 		ConstructElementInPlace(_Ptr, _Val);
 	}
@@ -2127,12 +2127,12 @@ internal partial class CapiImports
 		FreeParameterListHandle((OpaqueLongBlock8C*)p);
 	}
 
-	internal static unsafe void DestroyCharBufferOwner(Talterio.CapiLib.cw* p)
+	internal static unsafe void DestroyCharBufferOwner(Talterio.CapiLib.CharBufferOwner* p)
 	{
 		ReleaseCharBuffer(p);
 	}
 
-	internal static unsafe Char* GetCharBuffer(Talterio.CapiLib.cw* p)
+	internal static unsafe Char* GetCharBuffer(Talterio.CapiLib.CharBufferOwner* p)
 	{
 		return (Char*)(*((Int64*)p));
 	}

@@ -89,19 +89,19 @@ internal partial class CapiImports
 		return (_CERT_PUBLIC_KEY_INFO*)malloc(size);
 	}
 
-	internal static unsafe void ReleaseOwnedBuffer(bf* p)
+	internal static unsafe void ReleaseOwnedBuffer(ByteBufferOwner* p)
 	{
 		free((void*)GetOwnedBuffer(p));
 		*((Int64*)p) = 0;
 	}
 
-	internal static unsafe void ReleaseOwnedString(bg* p)
+	internal static unsafe void ReleaseOwnedString(StringOwner* p)
 	{
 		free((void*)GetOwnedString(p));
 		*((Int64*)p) = 0;
 	}
 
-	internal static unsafe void ReleaseCharBuffer(cw* p)
+	internal static unsafe void ReleaseCharBuffer(CharBufferOwner* p)
 	{
 		free((void*)GetCharBuffer(p));
 		*((Int64*)p) = 0;

@@ -13,8 +13,8 @@ namespace Talterio.CapiLib.Functors
 
 namespace Talterio.CapiLib
 {
-	// malloc した領域の所有者 (bf: BYTE*, bg: char*, cw: WCHAR*)
-	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct bf { }
-	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct bg { }
-	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct cw { }
+	// malloc した領域の所有者 (ByteBufferOwner: BYTE*, StringOwner: char*, CharBufferOwner: WCHAR*)
+	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct ByteBufferOwner { }
+	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct StringOwner { }
+	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct CharBufferOwner { }
 }

@@ -28,7 +28,7 @@ namespace std
 	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct _Iterator_base_aux { }
 	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct _Aux_cont { }
 
-	/// <summary>list&lt;bg&gt; with its const_iterator (bc) and iterator (bd).</summary>
+	/// <summary>list&lt;StringOwner&gt; with its const_iterator (bc) and iterator (bd).</summary>
 	[StructLayout(LayoutKind.Sequential, Size = 32)]
 	internal struct bb
 	{
@@ -52,7 +52,7 @@ namespace std
 		{
 			internal _Node* _Next;
 			internal _Node* _Prev;
-			internal Talterio.CapiLib.bg _Myval;
+			internal Talterio.CapiLib.StringOwner _Myval;
 		}
 	}
 
@@ -170,7 +170,7 @@ namespace Talterio.CapiLib
 			DestroyOwnedString(&p->_Myval);
 		}
 
-		internal static unsafe Talterio.CapiLib.bg* DereferenceConstIterator(std.bb.bc* p)
+		internal static unsafe Talterio.CapiLib.StringOwner* DereferenceConstIterator(std.bb.bc* p)
 		{
 			return &p->_Ptr->_Myval;
 		}
@@ -192,9 +192,9 @@ namespace Talterio.CapiLib
 		/// <summary>
 		/// The element is an owner, so copying it into the list moves the pointer out of _Val.
 		/// </summary>
-		internal static unsafe void ConstructElementInPlace(Talterio.CapiLib.bg* _Ptr, Talterio.CapiLib.bg* _Val)
+		internal static unsafe void ConstructElementInPlace(Talterio.CapiLib.StringOwner* _Ptr, Talterio.CapiLib.StringOwner* _Val)
 		{
-			Talterio.CapiLib.bg* ptr = (Talterio.CapiLib.bg*)@new(8ul, (void*)_Ptr);
+			Talterio.CapiLib.StringOwner* ptr = (Talterio.CapiLib.StringOwner*)@new(8ul, (void*)_Ptr);
 			if (ptr != null)
 			{
 				*((Int64*)ptr) = *((Int64*)_Val);
