@@ -124,7 +124,7 @@ namespace ObnoDex
             return (b == (byte)'\0');
         }
 
-        public static CspParameters[] enumContainers(CspParameters cspParam, bool onlyKeyExit)
+        public static CspParameters[] enumContainers(CspParameters cspParam, bool onlyKeyExist)
         {
             List<CspParameters> conts = new List<CspParameters>();
             IntPtr hProv = IntPtr.Zero;
@@ -147,7 +147,7 @@ namespace ObnoDex
                         CspParameters contCspParam = new CspParameters(cspParam.ProviderType, cspParam.ProviderName);
                         int len = Array.FindIndex(param, isTermChar);
                         contCspParam.KeyContainerName = System.Text.Encoding.ASCII.GetString(param, 0, len);
-                        if (onlyKeyExit)
+                        if (onlyKeyExist)
                         {
                             try
                             {

@@ -13,10 +13,10 @@ namespace ObnoDex
     {
         public class ImportFile
         {
-            public ImportFile(FileInfo f, string p)
+            public ImportFile(FileInfo fileInfo, string path)
             {
-                fileInfo = f;
-                path = p;
+                this.fileInfo = fileInfo;
+                this.path = path;
             }
             public FileInfo fileInfo;
             public string path;
@@ -24,9 +24,9 @@ namespace ObnoDex
 
         public class ImportDir
         {
-            public ImportDir(DirectoryInfo d, string p)
+            public ImportDir(DirectoryInfo dir, string path)
             {
-                dirInfo = new DirInfo(p,d);
+                dirInfo = new DirInfo(path,dir);
             }
             public DirInfo dirInfo;
         }
@@ -154,15 +154,15 @@ namespace ObnoDex
             }
         }
 
-        private void importFile(PackageWriter pack, CopyPipe pipe, int fileNum, int i, ImportFile fileInfo)
+        private void importFile(PackageWriter pack, CopyPipe pipe, int fileNum, int i, ImportFile file)
         {
             while (true)
             {
                 string errMsg = null;
                 try
                 {
-                    callBack.reportProgress(fileInfo.path, i, fileNum);
-                    pack.importContentFromFile(fileInfo.fileInfo, fileInfo.path, pipe);
+                    callBack.reportProgress(file.path, i, fileNum);
+                    pack.importContentFromFile(file.fileInfo, file.path, pipe);
                 }
                 catch (UnauthorizedAccessException e)
                 {
@@ -175,7 +175,7 @@ namespace ObnoDex
 
                 if (errMsg != null)
                 {
-                    AskRetryResult res = callBack.askRetry(fileInfo.path, errMsg);
+                    AskRetryResult res = callBack.askRetry(file.path, errMsg);
                     switch (res)
                     {
                         case AskRetryResult.Retry:

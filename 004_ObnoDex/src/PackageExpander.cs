@@ -434,8 +434,8 @@ namespace ObnoDex
       Trace.WriteLine("パスワードから鍵を復元します。", GetType().Name);
 
       // パスワード暗号で復元する。
-      EnvelopedKey ped = keyList.getPasswordKeyEnvelop();
-      if (ped == null)
+      EnvelopedKey passKey = keyList.getPasswordKeyEnvelop();
+      if (passKey == null)
       {
         return false;
       }
@@ -443,7 +443,7 @@ namespace ObnoDex
       string pass = callBack.getPassword();
       // This always reports success. A wrong password surfaces later as a CryptographicException
       // when resources are decrypted.
-      ped.getDeriveKeyParam().deriveKey(protectionKey.protectionKey, pass);
+      passKey.getDeriveKeyParam().deriveKey(protectionKey.protectionKey, pass);
       return true;
     }
   }

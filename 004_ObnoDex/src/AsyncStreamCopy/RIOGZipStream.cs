@@ -91,12 +91,12 @@ namespace ObnoDex.AsyncStreamCopy
       m_Mem.Position = 0;
       while (true)
       {
-        int rio = m_GzipStream.Read(m_Buff, 0, m_Buff.Length);
-        if (rio == 0)
+        int read = m_GzipStream.Read(m_Buff, 0, m_Buff.Length);
+        if (read == 0)
         {
           break;
         }
-        m_BaseStream.Write(m_Buff, 0, rio);
+        m_BaseStream.Write(m_Buff, 0, read);
       }
     }
 
