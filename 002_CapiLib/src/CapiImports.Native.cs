@@ -780,7 +780,7 @@ internal partial class CapiImports
 	[DebuggerStepThroughAttribute]
 	internal static unsafe void RegisterUnloadHandler(CrtImplementationDetails.LanguageSupport* p)
 	{
-		SetHandleTarget((OpaqueLongBlock8F*)p, "The C++ module failed to load during registration for the unload events.\n");
+		SetHandleTarget((StringHandle*)p, "The C++ module failed to load during registration for the unload events.\n");
 		RegisterModuleUninitializer(new EventHandler(OnProcessExit));
 	}
 
@@ -838,7 +838,7 @@ internal partial class CapiImports
 	{
 		try
 		{
-			SetHandleTarget((OpaqueLongBlock8F*)p, "The C++ module failed to load.\n");
+			SetHandleTarget((StringHandle*)p, "The C++ module failed to load.\n");
 			InitializeModule(p);
 		}
 		catch (Exception exception)
@@ -848,24 +848,24 @@ internal partial class CapiImports
 			CleanupAfterFailure(p, exception);
 			// The message is read back from the GCHandle that was set at the start of the try
 			// block.
-			ThrowModuleLoadException(GetHandleTarget((OpaqueLongBlock8F*)p), exception);
+			ThrowModuleLoadException(GetHandleTarget((StringHandle*)p), exception);
 		}
 		catch
 		{
 			CleanupAfterFailure(p, null);
-			ThrowModuleLoadException(GetHandleTarget((OpaqueLongBlock8F*)p), null);
+			ThrowModuleLoadException(GetHandleTarget((StringHandle*)p), null);
 		}
 	}
 
 	internal static unsafe CrtImplementationDetails.LanguageSupport* ConstructLanguageSupport(CrtImplementationDetails.LanguageSupport* p)
 	{
-		AllocHandle((OpaqueLongBlock8F*)p);
+		AllocHandle((StringHandle*)p);
 		return p;
 	}
 
 	internal static unsafe void DestructLanguageSupport(CrtImplementationDetails.LanguageSupport* p)
 	{
-		FreeHandle((OpaqueLongBlock8F*)p);
+		FreeHandle((StringHandle*)p);
 	}
 
 	/// <summary>
@@ -873,7 +873,7 @@ internal partial class CapiImports
 	/// 8 bytes of the block. It must be paired with FreeHandle, or the handle leaks.
 	/// </summary>
 	[DebuggerStepThroughAttribute]
-	internal static unsafe OpaqueLongBlock8F* AllocHandle(OpaqueLongBlock8F* p)
+	internal static unsafe StringHandle* AllocHandle(StringHandle* p)
 	{
 		IntPtr handle = (IntPtr)GCHandle.Alloc(null);
 		*((Int64*)p) = (Int64)handle;
@@ -881,7 +881,7 @@ internal partial class CapiImports
 	}
 
 	[DebuggerStepThroughAttribute]
-	internal static unsafe void FreeHandle(OpaqueLongBlock8F* p)
+	internal static unsafe void FreeHandle(StringHandle* p)
 	{
 		GCHandle gCHandle = (GCHandle)(new IntPtr(*((Int64*)p)));
 		gCHandle.Free();
@@ -893,14 +893,14 @@ internal partial class CapiImports
 	/// needs no rewrite.
 	/// </summary>
 	[DebuggerStepThroughAttribute]
-	internal static unsafe OpaqueLongBlock8F* SetHandleTarget(OpaqueLongBlock8F* p, String t)
+	internal static unsafe StringHandle* SetHandleTarget(StringHandle* p, String t)
 	{
 		GCHandle gCHandle = (GCHandle)(new IntPtr(*((Int64*)p)));
 		gCHandle.Target = t;
 		return p;
 	}
 
-	internal static unsafe String GetHandleTarget(OpaqueLongBlock8F* p)
+	internal static unsafe String GetHandleTarget(StringHandle* p)
 	{
 		GCHandle gCHandle = (GCHandle)(new IntPtr(*((Int64*)p)));
 		return (String)gCHandle.Target;
@@ -1463,7 +1463,7 @@ internal partial class CapiImports
 		pageSizeFlag = 65537u;
 	}
 
-	internal static unsafe OpaqueLongBlock8A* InitializeHandle(OpaqueLongBlock8A* p)
+	internal static unsafe ExtensionOwner* InitializeHandle(ExtensionOwner* p)
 	{
 		*((Int64*)p) = 0;
 		return p;
@@ -1473,19 +1473,19 @@ internal partial class CapiImports
 	/// The slot is zeroed before allocating, so the owner holds null, not garbage, if
 	/// AllocateBuffer fails.
 	/// </summary>
-	internal static unsafe OpaqueLongBlock8A* InitializeHandle(OpaqueLongBlock8A* p, UInt64 size)
+	internal static unsafe ExtensionOwner* InitializeHandle(ExtensionOwner* p, UInt64 size)
 	{
 		*((Int64*)p) = 0;
 		*((Int64*)p) = (Int64)AllocateBuffer(p, size);
 		return p;
 	}
 
-	internal static unsafe void DestroyExtensionOwner(OpaqueLongBlock8A* p)
+	internal static unsafe void DestroyExtensionOwner(ExtensionOwner* p)
 	{
 		FreeExtension(p, release(p));
 	}
 
-	internal static unsafe _CERT_EXTENSION* @get(OpaqueLongBlock8A* x)
+	internal static unsafe _CERT_EXTENSION* @get(ExtensionOwner* x)
 	{
 		return (_CERT_EXTENSION*)(*((Int64*)x));
 	}
@@ -1494,7 +1494,7 @@ internal partial class CapiImports
 	/// This is a move. Ownership transfers from src, src is left null, and the pointer previously
 	/// held by p is freed by reset.
 	/// </summary>
-	internal static unsafe OpaqueLongBlock8A* AssignExtensionOwner(OpaqueLongBlock8A* p, OpaqueLongBlock8A* src)
+	internal static unsafe ExtensionOwner* AssignExtensionOwner(ExtensionOwner* p, ExtensionOwner* src)
 	{
 		_CERT_EXTENSION* extension = (_CERT_EXTENSION*)(*((Int64*)src));
 		*((Int64*)src) = 0;
@@ -1543,13 +1543,13 @@ internal partial class CapiImports
 		return result;
 	}
 
-	internal static unsafe NativeCopyableA* ConstructAllocator(NativeCopyableA* p)
+	internal static unsafe ElementAllocator* ConstructAllocator(ElementAllocator* p)
 	{
 		return p;
 	}
 
 	[SpecialNameAttribute]
-	internal static unsafe NativeCopyableA* ConstructAllocator(NativeCopyableA* p, NativeCopyableA* r)
+	internal static unsafe ElementAllocator* ConstructAllocator(ElementAllocator* p, ElementAllocator* r)
 	{
 		return p;
 	}
@@ -1568,7 +1568,7 @@ internal partial class CapiImports
 	/// This hands the pointer to the caller and nulls the slot. The caller becomes responsible for
 	/// freeing it.
 	/// </summary>
-	internal static unsafe _CERT_EXTENSION* release(OpaqueLongBlock8A* x)
+	internal static unsafe _CERT_EXTENSION* release(ExtensionOwner* x)
 	{
 		_CERT_EXTENSION* result = (_CERT_EXTENSION*)(*((Int64*)x));
 		*((Int64*)x) = 0;
@@ -1579,7 +1579,7 @@ internal partial class CapiImports
 	/// The old pointer is freed before the new one is stored. Passing the pointer already held
 	/// would free it and then store a dangling value.
 	/// </summary>
-	internal static unsafe void reset(OpaqueLongBlock8A* x, _CERT_EXTENSION* p)
+	internal static unsafe void reset(ExtensionOwner* x, _CERT_EXTENSION* p)
 	{
 		FreeExtension(x, release(x));
 		*((Int64*)x) = (Int64)p;
@@ -1589,7 +1589,7 @@ internal partial class CapiImports
 	/// The pointer is released with the C runtime free. The buffer must therefore have been
 	/// obtained from the matching malloc, not from new or a CryptoAPI allocator.
 	/// </summary>
-	internal static unsafe void FreeExtension(OpaqueLongBlock8A* r, _CERT_EXTENSION* p)
+	internal static unsafe void FreeExtension(ExtensionOwner* r, _CERT_EXTENSION* p)
 	{
 		free((void*)p);
 	}
@@ -1631,7 +1631,7 @@ internal partial class CapiImports
 		return p;
 	}
 
-	internal static unsafe void ConstructElement(NativeCopyableA* p, Talterio.CapiLib.StringOwner* _Ptr, Talterio.CapiLib.StringOwner* _Val)
+	internal static unsafe void ConstructElement(ElementAllocator* p, Talterio.CapiLib.StringOwner* _Ptr, Talterio.CapiLib.StringOwner* _Val)
 	{
 		ConstructElementInPlace(_Ptr, _Val);
 	}
@@ -1659,7 +1659,7 @@ internal partial class CapiImports
 	/// elements: 18446744073709551615 / 16 = 1152921504606846975. The ternary guarantees a result
 	/// of at least 1.
 	/// </summary>
-	internal static unsafe UInt64 GetMaxElementCount(NativeCopyableA* p)
+	internal static unsafe UInt64 GetMaxElementCount(ElementAllocator* p)
 	{
 		UInt64 count = 1152921504606846975ul;
 		return 0ul < count ? count : 1ul;
@@ -1675,7 +1675,7 @@ internal partial class CapiImports
 		DestructNode(_Ptr, 0u);
 	}
 
-	internal static unsafe std.cg* ConstructNodePointerAllocator(std.cg* p, NativeCopyableA* r)
+	internal static unsafe std.cg* ConstructNodePointerAllocator(std.cg* p, ElementAllocator* r)
 	{
 		return p;
 	}
@@ -1695,12 +1695,12 @@ internal partial class CapiImports
 	{
 	}
 
-	internal static unsafe std.cd* ConstructNodeAllocator(std.cd* p, NativeCopyableA* r)
+	internal static unsafe std.cd* ConstructNodeAllocator(std.cd* p, ElementAllocator* r)
 	{
 		return p;
 	}
 
-	internal static unsafe std.ce* ConstructAuxAllocator(std.ce* p, NativeCopyableA* r)
+	internal static unsafe std.ce* ConstructAuxAllocator(std.ce* p, ElementAllocator* r)
 	{
 		return p;
 	}
@@ -1853,7 +1853,7 @@ internal partial class CapiImports
 	[SpecialNameAttribute]
 	internal static unsafe std.cl* ConstructStringValue(std.cl* p, std.cl* _Right)
 	{
-		ConstructCharAllocator((NativeCopyableB*)p, (NativeCopyableB*)_Right);
+		ConstructCharAllocator((CharAllocator*)p, (CharAllocator*)_Right);
 		return p;
 	}
 
@@ -1879,18 +1879,18 @@ internal partial class CapiImports
 	}
 
 	[SpecialNameAttribute]
-	internal static unsafe NativeCopyableB* ConstructCharAllocator(NativeCopyableB* p, NativeCopyableB* r)
+	internal static unsafe CharAllocator* ConstructCharAllocator(CharAllocator* p, CharAllocator* r)
 	{
 		return p;
 	}
 
-	internal static unsafe std.cl* ConstructStringValue(std.cl* p, NativeCopyableB* _Al)
+	internal static unsafe std.cl* ConstructStringValue(std.cl* p, CharAllocator* _Al)
 	{
-		ConstructCharAllocator((NativeCopyableB*)p, _Al);
+		ConstructCharAllocator((CharAllocator*)p, _Al);
 		return p;
 	}
 
-	internal static unsafe NativeCopyableB* ConstructCharAllocator(NativeCopyableB* p)
+	internal static unsafe CharAllocator* ConstructCharAllocator(CharAllocator* p)
 	{
 		return p;
 	}
@@ -1908,7 +1908,7 @@ internal partial class CapiImports
 	/// <summary>
 	/// For 1-byte chars, the limit is the full UInt64 range.
 	/// </summary>
-	internal static unsafe UInt64 GetMaxCharCount(NativeCopyableB* p)
+	internal static unsafe UInt64 GetMaxCharCount(CharAllocator* p)
 	{
 		UInt64 count = UInt64.MaxValue;
 		return 0ul < count ? count : 1ul;
@@ -1920,7 +1920,7 @@ internal partial class CapiImports
 	/// </summary>
 	internal static unsafe UInt64 GetMaxStringSize(std.cm* p)
 	{
-		UInt64 num = GetMaxCharCount((NativeCopyableB*)p);
+		UInt64 num = GetMaxCharCount((CharAllocator*)p);
 		if (num <= 1)
 		{
 			return 1;
@@ -1928,7 +1928,7 @@ internal partial class CapiImports
 		return num - 1;
 	}
 
-	internal static unsafe SByte* AllocateChars(NativeCopyableB* p, UInt64 _Count)
+	internal static unsafe SByte* AllocateChars(CharAllocator* p, UInt64 _Count)
 	{
 		return AllocateCharArray(_Count, null);
 	}
@@ -1972,7 +1972,7 @@ internal partial class CapiImports
 		return CopyChars(_First1, _Size, _First2, _Count, _Secure_char_traits_tag);
 	}
 
-	internal static unsafe void DeallocateChars(NativeCopyableB* p, SByte* _Ptr, UInt64 __unnamed001)
+	internal static unsafe void DeallocateChars(CharAllocator* p, SByte* _Ptr, UInt64 __unnamed001)
 	{
 		delete((void*)_Ptr);
 	}
@@ -2055,14 +2055,14 @@ internal partial class CapiImports
 		CspParameters cspParameters = new CspParameters();
 		cspParameters.ProviderName = name;
 		cspParameters.ProviderType = (Int32)type;
-		GetParameterList((OpaqueLongBlock8C*)p).Add(cspParameters);
+		GetParameterList((ParameterListHandle*)p).Add(cspParameters);
 		return true;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe Boolean AddContainerParameters(Functors.FEnumContFunc* p, CspParameters para)
 	{
-		GetParameterList((OpaqueLongBlock8C*)p).Add(para);
+		GetParameterList((ParameterListHandle*)p).Add(para);
 		return true;
 	}
 
@@ -2079,7 +2079,7 @@ internal partial class CapiImports
 			// The provider type is narrowed from Int32 to UInt32 for the native open call.
 			keyContainer = Talterio.CapiLib.KeyContainer.openContainer(para.ProviderName, para.KeyContainerName, (UInt32)para.ProviderType);
 			keyContainer.getKey();
-			GetParameterList((OpaqueLongBlock8C*)p).Add(para);
+			GetParameterList((ParameterListHandle*)p).Add(para);
 		}
 		catch (Exception)
 		{
@@ -2114,17 +2114,17 @@ internal partial class CapiImports
 	/// </summary>
 	internal static unsafe void DestroyProviderEnumerator(Functors.FEnumProvFunc* p)
 	{
-		FreeParameterListHandle((OpaqueLongBlock8C*)p);
+		FreeParameterListHandle((ParameterListHandle*)p);
 	}
 
 	internal static unsafe void DestroyKeyContainerFilter(Functors.FEnumContOnlyKeyExitFunc* p)
 	{
-		FreeParameterListHandle((OpaqueLongBlock8C*)p);
+		FreeParameterListHandle((ParameterListHandle*)p);
 	}
 
 	internal static unsafe void DestroyContainerEnumerator(Functors.FEnumContFunc* p)
 	{
-		FreeParameterListHandle((OpaqueLongBlock8C*)p);
+		FreeParameterListHandle((ParameterListHandle*)p);
 	}
 
 	internal static unsafe void DestroyCharBufferOwner(Talterio.CapiLib.CharBufferOwner* p)
@@ -2138,7 +2138,7 @@ internal partial class CapiImports
 	}
 
 	[DebuggerStepThroughAttribute]
-	internal static unsafe OpaqueLongBlock8C* AllocParameterListHandle(OpaqueLongBlock8C* p)
+	internal static unsafe ParameterListHandle* AllocParameterListHandle(ParameterListHandle* p)
 	{
 		IntPtr handle = (IntPtr)GCHandle.Alloc(null);
 		*((Int64*)p) = (Int64)handle;
@@ -2146,7 +2146,7 @@ internal partial class CapiImports
 	}
 
 	[DebuggerStepThroughAttribute]
-	internal static unsafe void FreeParameterListHandle(OpaqueLongBlock8C* p)
+	internal static unsafe void FreeParameterListHandle(ParameterListHandle* p)
 	{
 		GCHandle gCHandle = (GCHandle)(new IntPtr(*((Int64*)p)));
 		gCHandle.Free();
@@ -2154,7 +2154,7 @@ internal partial class CapiImports
 	}
 
 	[DebuggerStepThroughAttribute]
-	internal static unsafe OpaqueLongBlock8C* SetParameterList(OpaqueLongBlock8C* p, List<CspParameters> t)
+	internal static unsafe ParameterListHandle* SetParameterList(ParameterListHandle* p, List<CspParameters> t)
 	{
 		GCHandle gCHandle = (GCHandle)(new IntPtr(*((Int64*)p)));
 		gCHandle.Target = t;
@@ -2165,7 +2165,7 @@ internal partial class CapiImports
 	/// The cast throws if the handle's target was never set by SetParameterList or holds another
 	/// type.
 	/// </summary>
-	internal static unsafe List<CspParameters> GetParameterList(OpaqueLongBlock8C* p)
+	internal static unsafe List<CspParameters> GetParameterList(ParameterListHandle* p)
 	{
 		GCHandle gCHandle = (GCHandle)(new IntPtr(*((Int64*)p)));
 		return (List<CspParameters>)gCHandle.Target;
@@ -2175,7 +2175,7 @@ internal partial class CapiImports
 	/// This allocates a normal GCHandle over the boxed value. The box is rooted until
 	/// FreeValueHandle runs.
 	/// </summary>
-	internal static unsafe OpaqueLongBlock8E* AllocValueHandle(OpaqueLongBlock8E* p, ValueType t)
+	internal static unsafe ValueTypeHandle* AllocValueHandle(ValueTypeHandle* p, ValueType t)
 	{
 		IntPtr handle = (IntPtr)GCHandle.Alloc(t);
 		*((Int64*)p) = (Int64)handle;
@@ -2183,26 +2183,26 @@ internal partial class CapiImports
 	}
 
 	[DebuggerStepThroughAttribute]
-	internal static unsafe void FreeValueHandle(OpaqueLongBlock8E* p)
+	internal static unsafe void FreeValueHandle(ValueTypeHandle* p)
 	{
 		GCHandle gCHandle = (GCHandle)(new IntPtr(*((Int64*)p)));
 		gCHandle.Free();
 		*((Int64*)p) = 0;
 	}
 
-	internal static unsafe ValueType GetValueTarget(OpaqueLongBlock8E* p)
+	internal static unsafe ValueType GetValueTarget(ValueTypeHandle* p)
 	{
 		GCHandle gCHandle = (GCHandle)(new IntPtr(*((Int64*)p)));
 		return (ValueType)gCHandle.Target;
 	}
 
-	internal static unsafe ValueType GetConstValueTarget(OpaqueLongBlock8E* p)
+	internal static unsafe ValueType GetConstValueTarget(ValueTypeHandle* p)
 	{
 		GCHandle gCHandle = (GCHandle)(new IntPtr(*((Int64*)p)));
 		return (ValueType)gCHandle.Target;
 	}
 
-	internal static unsafe OpaqueLongBlock8D* AllocParametersHandle(OpaqueLongBlock8D* p, CspParameters t)
+	internal static unsafe ParametersHandle* AllocParametersHandle(ParametersHandle* p, CspParameters t)
 	{
 		IntPtr handle = (IntPtr)GCHandle.Alloc(t);
 		*((Int64*)p) = (Int64)handle;
@@ -2210,7 +2210,7 @@ internal partial class CapiImports
 	}
 
 	[DebuggerStepThroughAttribute]
-	internal static unsafe void FreeParametersHandle(OpaqueLongBlock8D* p)
+	internal static unsafe void FreeParametersHandle(ParametersHandle* p)
 	{
 		GCHandle gCHandle = (GCHandle)(new IntPtr(*((Int64*)p)));
 		gCHandle.Free();
@@ -2218,7 +2218,7 @@ internal partial class CapiImports
 	}
 
 	[DebuggerStepThroughAttribute]
-	internal static unsafe OpaqueLongBlock8D* SetParametersTarget(OpaqueLongBlock8D* p, CspParameters t)
+	internal static unsafe ParametersHandle* SetParametersTarget(ParametersHandle* p, CspParameters t)
 	{
 		GCHandle gCHandle = (GCHandle)(new IntPtr(*((Int64*)p)));
 		gCHandle.Target = t;
@@ -2229,7 +2229,7 @@ internal partial class CapiImports
 	/// This copies the target of r into p's handle. Both handles then refer to the same
 	/// CspParameters instance.
 	/// </summary>
-	internal static unsafe OpaqueLongBlock8D* SetParametersTarget(OpaqueLongBlock8D* p, OpaqueLongBlock8D* r)
+	internal static unsafe ParametersHandle* SetParametersTarget(ParametersHandle* p, ParametersHandle* r)
 	{
 		CspParameters parameters = GetParametersTarget(r);
 		GCHandle gCHandle = (GCHandle)(new IntPtr(*((Int64*)p)));
@@ -2237,7 +2237,7 @@ internal partial class CapiImports
 		return p;
 	}
 
-	internal static unsafe CspParameters GetParametersTarget(OpaqueLongBlock8D* p)
+	internal static unsafe CspParameters GetParametersTarget(ParametersHandle* p)
 	{
 		GCHandle gCHandle = (GCHandle)(new IntPtr(*((Int64*)p)));
 		return (CspParameters)gCHandle.Target;
@@ -2247,7 +2247,7 @@ internal partial class CapiImports
 	/// The same pattern as the extension owner applies: the slot is nulled first, then holds the
 	/// malloc'ed public key info of the given size.
 	/// </summary>
-	internal static unsafe OpaqueLongBlock8B* InitializePublicKeyInfoOwner(OpaqueLongBlock8B* p, UInt64 size)
+	internal static unsafe PublicKeyInfoOwner* InitializePublicKeyInfoOwner(PublicKeyInfoOwner* p, UInt64 size)
 	{
 		*((Int64*)p) = 0;
 		*((Int64*)p) = (Int64)AllocatePublicKeyInfo(p, size);
@@ -2258,29 +2258,29 @@ internal partial class CapiImports
 	/// This takes ownership out of the slot, then frees it. The slot is null afterwards, so
 	/// destroying twice is harmless.
 	/// </summary>
-	internal static unsafe void DestroyPublicKeyInfoOwner(OpaqueLongBlock8B* p)
+	internal static unsafe void DestroyPublicKeyInfoOwner(PublicKeyInfoOwner* p)
 	{
 		FreePublicKeyInfo(p, release(p));
 	}
 
-	internal static unsafe _CERT_PUBLIC_KEY_INFO* @get(OpaqueLongBlock8B* x)
+	internal static unsafe _CERT_PUBLIC_KEY_INFO* @get(PublicKeyInfoOwner* x)
 	{
 		return (_CERT_PUBLIC_KEY_INFO*)(*((Int64*)x));
 	}
 
-	internal static unsafe _CERT_PUBLIC_KEY_INFO* GetPublicKeyInfo(OpaqueLongBlock8B* p)
+	internal static unsafe _CERT_PUBLIC_KEY_INFO* GetPublicKeyInfo(PublicKeyInfoOwner* p)
 	{
 		return @get(p);
 	}
 
-	internal static unsafe _CERT_PUBLIC_KEY_INFO* release(OpaqueLongBlock8B* x)
+	internal static unsafe _CERT_PUBLIC_KEY_INFO* release(PublicKeyInfoOwner* x)
 	{
 		_CERT_PUBLIC_KEY_INFO* result = (_CERT_PUBLIC_KEY_INFO*)(*((Int64*)x));
 		*((Int64*)x) = 0;
 		return result;
 	}
 
-	internal static unsafe void FreePublicKeyInfo(OpaqueLongBlock8B* r, _CERT_PUBLIC_KEY_INFO* p)
+	internal static unsafe void FreePublicKeyInfo(PublicKeyInfoOwner* r, _CERT_PUBLIC_KEY_INFO* p)
 	{
 		free((void*)p);
 	}

@@ -79,12 +79,12 @@ internal partial class CapiImports
 		}
 	}
 
-	internal static unsafe _CERT_EXTENSION* AllocateBuffer(OpaqueLongBlock8A* p, UInt64 size)
+	internal static unsafe _CERT_EXTENSION* AllocateBuffer(ExtensionOwner* p, UInt64 size)
 	{
 		return (_CERT_EXTENSION*)malloc(size);
 	}
 
-	internal static unsafe _CERT_PUBLIC_KEY_INFO* AllocatePublicKeyInfo(OpaqueLongBlock8B* p, UInt64 size)
+	internal static unsafe _CERT_PUBLIC_KEY_INFO* AllocatePublicKeyInfo(PublicKeyInfoOwner* p, UInt64 size)
 	{
 		return (_CERT_PUBLIC_KEY_INFO*)malloc(size);
 	}

@@ -1,18 +1,18 @@
-// Stands in for the value types the C++/CLI compiler emits for objects it knows only by size, named
-// here by their size: the 8-byte slots Module1 reads as one Int64 (gcroot<T> handles and owning
-// pointers), the native allocators (empty, one byte), and the fixed-size static data blocks (string
-// and RTTI tables) that Module1 declares but never reads.
+// Stands in for the value types the C++/CLI compiler emits for objects it knows only by size: the
+// 8-byte slots CapiImports reads as one Int64 (gcroot<T> handles and owning pointers, named by what
+// they hold), the native allocators (empty, one byte), and the fixed-size static data blocks (string
+// and RTTI tables, named here by their size) that CapiImports declares but never reads.
 
 using System.Runtime.InteropServices;
 
-[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct OpaqueLongBlock8A { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct OpaqueLongBlock8B { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct OpaqueLongBlock8C { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct OpaqueLongBlock8D { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct OpaqueLongBlock8E { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct OpaqueLongBlock8F { }
-[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct NativeCopyableA { }
-[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct NativeCopyableB { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct ExtensionOwner { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct PublicKeyInfoOwner { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct ParameterListHandle { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct ParametersHandle { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct ValueTypeHandle { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct StringHandle { }
+[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct ElementAllocator { }
+[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct CharAllocator { }
 [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct OpaqueIntBlock12 { }
 [StructLayout(LayoutKind.Sequential, Size = 20)] internal struct OpaqueIntBlock20A { }
 [StructLayout(LayoutKind.Sequential, Size = 20)] internal struct OpaqueIntBlock20B { }

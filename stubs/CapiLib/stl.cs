@@ -111,7 +111,7 @@ namespace Talterio.CapiLib
 				{
 					CopyChars(p->_Buf, 16ul, ptr, _Newsize);
 				}
-				DeallocateChars((NativeCopyableB*)p, ptr, p->_Myres + 1ul);
+				DeallocateChars((CharAllocator*)p, ptr, p->_Myres + 1ul);
 			}
 			p->_Myres = 15ul;
 			p->_Mysize = _Newsize;
@@ -123,7 +123,7 @@ namespace Talterio.CapiLib
 			if (p->_Myres < _Count)
 			{
 				TidyString(p, true, 0ul);
-				p->_Ptr = AllocateChars((NativeCopyableB*)p, _Count + 1ul);
+				p->_Ptr = AllocateChars((CharAllocator*)p, _Count + 1ul);
 				p->_Myres = _Count;
 			}
 			SByte* buffer = GetStringBuffer(p);

@@ -79,8 +79,8 @@ namespace Talterio.CapiLib
 			{
 				extSize += (UInt64)(ext.Oid.Value.Length + 1 + ext.RawData.Length);
 			}
-			OpaqueLongBlock8A extOwner;
-			OpaqueLongBlock8B keyOwner;
+			ExtensionOwner extOwner;
+			PublicKeyInfoOwner keyOwner;
 			CapiImports.InitializeHandle(&extOwner, extSize);
 			CapiImports.InitializePublicKeyInfoOwner(&keyOwner, (UInt64)publicKeyInfoBlob.Length);
 			try

@@ -18,7 +18,7 @@ namespace Talterio.CapiLib
 		{
 			List<CspParameters> result = new List<CspParameters>();
 			Functors.FEnumProvFunc func;
-			CapiImports.SetParameterList(CapiImports.AllocParameterListHandle((OpaqueLongBlock8C*)&func), result);
+			CapiImports.SetParameterList(CapiImports.AllocParameterListHandle((ParameterListHandle*)&func), result);
 			try
 			{
 				for (UInt32 index = 0; ; index++)
@@ -61,8 +61,8 @@ namespace Talterio.CapiLib
 			Functors.FEnumContFunc all;
 			Functors.FEnumContOnlyKeyExitFunc keyExist;
 			Functors.FAutoRelease prov;
-			CapiImports.SetParameterList(CapiImports.AllocParameterListHandle((OpaqueLongBlock8C*)&all), result);
-			CapiImports.SetParameterList(CapiImports.AllocParameterListHandle((OpaqueLongBlock8C*)&keyExist), result);
+			CapiImports.SetParameterList(CapiImports.AllocParameterListHandle((ParameterListHandle*)&all), result);
+			CapiImports.SetParameterList(CapiImports.AllocParameterListHandle((ParameterListHandle*)&keyExist), result);
 			try
 			{
 				CapiImports.ConstructAutoRelease(&prov, CapiImports.acquireContext(info, CapiImports.CRYPT_VERIFYCONTEXT));
@@ -197,7 +197,7 @@ namespace Talterio.CapiLib
 			{
 				throw CapiImports.lastError();
 			}
-			OpaqueLongBlock8B owner;
+			PublicKeyInfoOwner owner;
 			CapiImports.InitializePublicKeyInfoOwner(&owner, size);
 			try
 			{
