@@ -66,8 +66,7 @@ namespace ObnoDex
           throw new Exception_FailKeyRestore(Exception_FailKeyRestore.Reason.NoKey);
         }
         System.Diagnostics.Trace.WriteLine("RSA私有鍵で暗号鍵を復号します。", GetType().Name);
-        byte[] decryptedKeyVal = rsa.Decrypt(wrappedKeyValue, false);
-        key.Key = decryptedKeyVal;
+        key.Key = rsa.Decrypt(wrappedKeyValue, false);
       }
       catch(System.Security.Cryptography.CryptographicException e){
         throw new Exception_FailKeyRestore(e);

@@ -74,8 +74,7 @@ namespace ObnoDex
         using (RSACryptoServiceProvider rsa = new RSACryptoServiceProvider(csp))
         {
           // Uses PKCS#1 v1.5 padding (false), the same as wrapKey.
-          Byte[] decryptedKeyVal = rsa.Decrypt(wrappedKeyValue, false);
-          key.Key = decryptedKeyVal;
+          key.Key = rsa.Decrypt(wrappedKeyValue, false);
         }
       }
       catch (CryptographicException e)

@@ -94,8 +94,7 @@ namespace ObnoDex
 
     public X509Certificate2 getCert()
     {
-      X509Certificate2 cert = new X509Certificate2(certRawData);
-      return cert;
+      return new X509Certificate2(certRawData);
     }
 
     public WrapKeyParam getWrapKeyParam()

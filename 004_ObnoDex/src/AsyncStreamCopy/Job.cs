@@ -95,8 +95,7 @@ namespace ObnoDex.AsyncStreamCopy
                     Monitor.Wait(this);
                 }
 
-                IOBuffer result = m_Buffer.Dequeue();
-                return result;
+                return m_Buffer.Dequeue();
             }
         }
         public void writeComplete()

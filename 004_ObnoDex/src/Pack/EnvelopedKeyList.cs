@@ -204,8 +204,7 @@ namespace ObnoDex.Pack
             else
             {
                 byte[] salt = getProp(EnvelopedKeyProperty.Key.PasswordSalt).propValueBytes;
-                DeriveKeyParam param = new DeriveKeyParam(salt);
-                return param;
+                return new DeriveKeyParam(salt);
             }
         }
         public WrapKeyCspParam getWrapKeyCspParam()
@@ -223,10 +222,7 @@ namespace ObnoDex.Pack
                 string publicKeyXml
                     = getProp(EnvelopedKeyProperty.Key.PublicKey).propValue;
 
-                WrapKeyCspParam param
-                    = new WrapKeyCspParam(wrappedKeyValue, cspParam, publicKeyXml);
-
-                return param;
+                return new WrapKeyCspParam(wrappedKeyValue, cspParam, publicKeyXml);
             }
         }
         public WrapKeyCertParam getWrapKeyCertParam()
@@ -244,9 +240,7 @@ namespace ObnoDex.Pack
                     = getProp(EnvelopedKeyProperty.Key.X509Cert).propValueBytes;
 
                 X509Certificate2 c2 = new X509Certificate2(cert);
-                WrapKeyCertParam param = new WrapKeyCertParam(wrappedKeyValue, c2);
-
-                return param;
+                return new WrapKeyCertParam(wrappedKeyValue, c2);
             }
         }
 
@@ -270,9 +264,7 @@ namespace ObnoDex.Pack
                 string keyCont
                     = getProp(EnvelopedKeyProperty.Key.KeyContainer).propValue;
 
-                CspParameters param = new CspParameters(provType, provName, keyCont);
-
-                return param;
+                return new CspParameters(provType, provName, keyCont);
             }
         }
         public void addProperties(CspParameters cspParam)

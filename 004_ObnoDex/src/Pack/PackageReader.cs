@@ -186,8 +186,7 @@ namespace ObnoDex.Pack
 
             if (compressionOn)
             {
-                GZipStream gzipStream = new GZipStream(dst, CompressionMode.Decompress);
-                return gzipStream;
+                return new GZipStream(dst, CompressionMode.Decompress);
             }
             else
             {
@@ -198,8 +197,7 @@ namespace ObnoDex.Pack
         protected static T deserializeXml<T>(Stream iStream)
         {
             XmlSerializer xs = new XmlSerializer(typeof(T));
-            object o = xs.Deserialize(iStream);
-            return (T)o;
+            return (T)xs.Deserialize(iStream);
         }
     }
 }

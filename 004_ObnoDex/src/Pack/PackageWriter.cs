@@ -217,8 +217,7 @@ namespace ObnoDex.Pack
             }
             if (compressionOn)
             {
-                GZipStream gzipStream = new GZipStream(uStream, CompressionMode.Compress);
-                return gzipStream;
+                return new GZipStream(uStream, CompressionMode.Compress);
             }
             else
             {

@@ -15,8 +15,7 @@ namespace ObnoDex.Properties
       get
       {
         // A setting that is not an enum name throws when it is read.
-        ProtectionKeyAlgorithm pkAlg = (ProtectionKeyAlgorithm)Enum.Parse(typeof(ProtectionKeyAlgorithm), this.ProtectionKeyAlgStr);
-        return pkAlg;
+        return (ProtectionKeyAlgorithm)Enum.Parse(typeof(ProtectionKeyAlgorithm), this.ProtectionKeyAlgStr);
       }
       set
       {
