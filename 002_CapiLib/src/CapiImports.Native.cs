@@ -1524,22 +1524,22 @@ internal partial class CapiImports
 
 	internal static unsafe void DestroyList(std.bt* p)
 	{
-		DestroyListValue((std.bv*)p);
+		DestroyListValue((std._List_val*)p);
 	}
 
-	internal static unsafe void DestroyListValue(std.bv* p)
+	internal static unsafe void DestroyListValue(std._List_val* p)
 	{
-		DestroyListNodes((std.bx*)p);
+		DestroyListNodes((std._List_nod*)p);
 	}
 
-	internal static unsafe void DestroyListNodes(std.bx* p)
+	internal static unsafe void DestroyListNodes(std._List_nod* p)
 	{
-		DestroyListAllocator((std.cc*)p);
+		DestroyListAllocator((std._Container_base_aux_alloc_real*)p);
 	}
 
-	internal static unsafe std.bx._Node** GetNextNodeReference(std.bx._Node* _Pnode)
+	internal static unsafe std._List_nod._Node** GetNextNodeReference(std._List_nod._Node* _Pnode)
 	{
-		std.bx._Node** result = (std.bx._Node**)_Pnode;
+		std._List_nod._Node** result = (std._List_nod._Node**)_Pnode;
 		return result;
 	}
 
@@ -1554,12 +1554,12 @@ internal partial class CapiImports
 		return p;
 	}
 
-	internal static unsafe void DeallocateNode(std.cd* p, std.bx._Node* _Ptr, UInt64 __unnamed001)
+	internal static unsafe void DeallocateNode(std.NodeAllocator* p, std._List_nod._Node* _Ptr, UInt64 __unnamed001)
 	{
 		delete((void*)_Ptr);
 	}
 
-	internal static unsafe void DestroyNode(std.cd* p, std.bx._Node* _Ptr)
+	internal static unsafe void DestroyNode(std.NodeAllocator* p, std._List_nod._Node* _Ptr)
 	{
 		DestroyNodeObject(_Ptr);
 	}
@@ -1594,40 +1594,40 @@ internal partial class CapiImports
 		free((void*)p);
 	}
 
-	internal static unsafe Talterio.CapiLib.StringOwner* DereferenceIterator(std.bb.bd* p)
+	internal static unsafe Talterio.CapiLib.StringOwner* DereferenceIterator(std.list.iterator* p)
 	{
-		return DereferenceConstIterator((std.bb.bc*)p);
+		return DereferenceConstIterator((std.list.const_iterator*)p);
 	}
 
-	internal static unsafe std.bb.bd* IncrementIterator(std.bb.bd* p)
+	internal static unsafe std.list.iterator* IncrementIterator(std.list.iterator* p)
 	{
-		IncrementConstIterator((std.bb.bc*)p);
+		IncrementConstIterator((std.list.const_iterator*)p);
 		return p;
 	}
 
-	internal static unsafe void DeallocateAuxContainer(std.ce* p, std._Aux_cont* _Ptr, UInt64 __unnamed001)
+	internal static unsafe void DeallocateAuxContainer(std.AuxContainerAllocator* p, std._Aux_cont* _Ptr, UInt64 __unnamed001)
 	{
 		delete((void*)_Ptr);
 	}
 
-	internal static unsafe std.bx._Node* AllocateNodes(std.cd* p, UInt64 _Count)
+	internal static unsafe std._List_nod._Node* AllocateNodes(std.NodeAllocator* p, UInt64 _Count)
 	{
 		return AllocateNodeArray(_Count, null);
 	}
 
-	internal static unsafe void ConstructNodePointer(std.cg* p, std.bx._Node** _Ptr, std.bx._Node** _Val)
+	internal static unsafe void ConstructNodePointer(std.NodePointerAllocator* p, std._List_nod._Node** _Ptr, std._List_nod._Node** _Val)
 	{
 		ConstructPointerInPlace(_Ptr, _Val);
 	}
 
-	internal static unsafe void DestroyNodePointer(std.cg* p, std.bx._Node** _Ptr)
+	internal static unsafe void DestroyNodePointer(std.NodePointerAllocator* p, std._List_nod._Node** _Ptr)
 	{
 		DestroyPointerInPlace(_Ptr);
 	}
 
-	internal static unsafe std.bb.bd* ConstructIterator(std.bb.bd* p, std.bx._Node* _Pnode, std.bb* _Plist)
+	internal static unsafe std.list.iterator* ConstructIterator(std.list.iterator* p, std._List_nod._Node* _Pnode, std.list* _Plist)
 	{
-		ConstructConstIterator((std.bb.bc*)p, _Pnode, _Plist);
+		ConstructConstIterator((std.list.const_iterator*)p, _Pnode, _Plist);
 		return p;
 	}
 
@@ -1636,19 +1636,19 @@ internal partial class CapiImports
 		ConstructElementInPlace(_Ptr, _Val);
 	}
 
-	internal static unsafe std.ci* ConstructAuxIterator(std.ci* p)
+	internal static unsafe std.AuxIterator* ConstructAuxIterator(std.AuxIterator* p)
 	{
-		ConstructAuxConstIterator((std.ck*)p);
+		ConstructAuxConstIterator((std.AuxConstIterator*)p);
 		return p;
 	}
 
-	internal static unsafe std.cj* ConstructAuxIteratorBase(std.cj* p)
+	internal static unsafe std.AuxIteratorBase* ConstructAuxIteratorBase(std.AuxIteratorBase* p)
 	{
 		ConstructIteratorBase((std._Iterator_base_aux*)p);
 		return p;
 	}
 
-	internal static unsafe std.ck* ConstructAuxConstIterator(std.ck* p)
+	internal static unsafe std.AuxConstIterator* ConstructAuxConstIterator(std.AuxConstIterator* p)
 	{
 		ConstructIteratorBase((std._Iterator_base_aux*)p);
 		return p;
@@ -1665,42 +1665,42 @@ internal partial class CapiImports
 		return 0ul < count ? count : 1ul;
 	}
 
-	internal static unsafe std._Aux_cont* AllocateAuxContainers(std.ce* p, UInt64 _Count)
+	internal static unsafe std._Aux_cont* AllocateAuxContainers(std.AuxContainerAllocator* p, UInt64 _Count)
 	{
 		return AllocateAuxContainerArray(_Count, null);
 	}
 
-	internal static unsafe void DestroyNodeObject(std.bx._Node* _Ptr)
+	internal static unsafe void DestroyNodeObject(std._List_nod._Node* _Ptr)
 	{
 		DestructNode(_Ptr, 0u);
 	}
 
-	internal static unsafe std.cg* ConstructNodePointerAllocator(std.cg* p, ElementAllocator* r)
+	internal static unsafe std.NodePointerAllocator* ConstructNodePointerAllocator(std.NodePointerAllocator* p, ElementAllocator* r)
 	{
 		return p;
 	}
 
-	internal static unsafe void ConstructPointerInPlace(std.bx._Node** _Ptr, std.bx._Node** _Val)
+	internal static unsafe void ConstructPointerInPlace(std._List_nod._Node** _Ptr, std._List_nod._Node** _Val)
 	{
 		// This is placement new. It constructs in place at _Ptr, which is never allocated here,
 		// and only copies the 8-byte node pointer when the address is non-null.
-		std.bx._Node** ptr = (std.bx._Node**)@new(8ul, (void*)_Ptr);
+		std._List_nod._Node** ptr = (std._List_nod._Node**)@new(8ul, (void*)_Ptr);
 		if (ptr != null)
 		{
 			*((Int64*)ptr) = *((Int64*)_Val);
 		}
 	}
 
-	internal static unsafe void DestroyPointerInPlace(std.bx._Node** _Ptr)
+	internal static unsafe void DestroyPointerInPlace(std._List_nod._Node** _Ptr)
 	{
 	}
 
-	internal static unsafe std.cd* ConstructNodeAllocator(std.cd* p, ElementAllocator* r)
+	internal static unsafe std.NodeAllocator* ConstructNodeAllocator(std.NodeAllocator* p, ElementAllocator* r)
 	{
 		return p;
 	}
 
-	internal static unsafe std.ce* ConstructAuxAllocator(std.ce* p, ElementAllocator* r)
+	internal static unsafe std.AuxContainerAllocator* ConstructAuxAllocator(std.AuxContainerAllocator* p, ElementAllocator* r)
 	{
 		return p;
 	}
@@ -1709,7 +1709,7 @@ internal partial class CapiImports
 	/// Bit 0 of r selects whether the node's memory is freed after its members are destroyed.
 	/// DestroyNodeObject passes 0, so the memory is kept for the caller to deallocate.
 	/// </summary>
-	internal static unsafe void* DestructNode(std.bx._Node* p, UInt32 r)
+	internal static unsafe void* DestructNode(std._List_nod._Node* p, UInt32 r)
 	{
 		DestructNodeMembers(p);
 		if ((r & 1u) != 0u)
@@ -1851,7 +1851,7 @@ internal partial class CapiImports
 	}
 
 	[SpecialNameAttribute]
-	internal static unsafe std.cl* ConstructStringValue(std.cl* p, std.cl* _Right)
+	internal static unsafe std._String_val* ConstructStringValue(std._String_val* p, std._String_val* _Right)
 	{
 		ConstructCharAllocator((CharAllocator*)p, (CharAllocator*)_Right);
 		return p;
@@ -1884,7 +1884,7 @@ internal partial class CapiImports
 		return p;
 	}
 
-	internal static unsafe std.cl* ConstructStringValue(std.cl* p, CharAllocator* _Al)
+	internal static unsafe std._String_val* ConstructStringValue(std._String_val* p, CharAllocator* _Al)
 	{
 		ConstructCharAllocator((CharAllocator*)p, _Al);
 		return p;
@@ -1900,7 +1900,7 @@ internal partial class CapiImports
 		return strlen(_First);
 	}
 
-	internal static unsafe std.cm* AssignString(std.cm* p, SByte* _Ptr)
+	internal static unsafe std.basic_string* AssignString(std.basic_string* p, SByte* _Ptr)
 	{
 		return AssignString(p, _Ptr, GetLength(_Ptr));
 	}
@@ -1918,7 +1918,7 @@ internal partial class CapiImports
 	/// One slot is reserved for the terminating null. With the maximum of 18446744073709551615
 	/// chars, the result is 18446744073709551614. A count of 0 or 1 yields 1.
 	/// </summary>
-	internal static unsafe UInt64 GetMaxStringSize(std.cm* p)
+	internal static unsafe UInt64 GetMaxStringSize(std.basic_string* p)
 	{
 		UInt64 num = GetMaxCharCount((CharAllocator*)p);
 		if (num <= 1)
@@ -1938,9 +1938,9 @@ internal partial class CapiImports
 	/// freed, and finally the whole of _Right is copied in, from position 0 to npos.
 	/// </summary>
 	[SpecialNameAttribute]
-	internal static unsafe std.cm* CopyConstructString(std.cm* p, std.cm* _Right)
+	internal static unsafe std.basic_string* CopyConstructString(std.basic_string* p, std.basic_string* _Right)
 	{
-		ConstructStringValue((std.cl*)p, (std.cl*)_Right);
+		ConstructStringValue((std._String_val*)p, (std._String_val*)_Right);
 		TidyString(p, false, 0ul);
 		AssignString(p, _Right, 0ul, StringNpos);
 		return p;
@@ -1986,12 +1986,12 @@ internal partial class CapiImports
 	/// Passing true frees the buffer. The false used during copy construction only resets the
 	/// fields.
 	/// </summary>
-	internal static unsafe void DestroyString(std.cm* p)
+	internal static unsafe void DestroyString(std.basic_string* p)
 	{
 		TidyString(p, true, 0ul);
 	}
 
-	internal static unsafe SByte* GetCString(std.cm* p)
+	internal static unsafe SByte* GetCString(std.basic_string* p)
 	{
 		SByte* result = GetStringBuffer(p);
 		return result;

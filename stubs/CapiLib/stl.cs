@@ -28,25 +28,25 @@ namespace std
 	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct _Iterator_base_aux { }
 	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct _Aux_cont { }
 
-	/// <summary>list&lt;StringOwner&gt; with its const_iterator (bc) and iterator (bd).</summary>
+	/// <summary>list&lt;StringOwner&gt; with its const_iterator and iterator.</summary>
 	[StructLayout(LayoutKind.Sequential, Size = 32)]
-	internal struct bb
+	internal struct list
 	{
-		internal unsafe struct bc
+		internal unsafe struct const_iterator
 		{
 			internal _Iterator_base_aux _Myaux;
-			internal bx._Node* _Ptr;
+			internal _List_nod._Node* _Ptr;
 		}
 
-		[StructLayout(LayoutKind.Sequential, Size = 16)] internal struct bd { }
+		[StructLayout(LayoutKind.Sequential, Size = 16)] internal struct iterator { }
 	}
 
-	/// <summary>The same list seen as list (bt), _List_val (bv), _List_nod (bx) and its aux-owning base (cc).</summary>
+	/// <summary>The same list seen as list (bt), _List_val, _List_nod and its aux-owning base _Container_base_aux_alloc_real.</summary>
 	[StructLayout(LayoutKind.Sequential, Size = 32)] internal struct bt { }
-	[StructLayout(LayoutKind.Sequential, Size = 16)] internal struct bv { }
+	[StructLayout(LayoutKind.Sequential, Size = 16)] internal struct _List_val { }
 
 	[StructLayout(LayoutKind.Sequential, Size = 16)]
-	internal struct bx
+	internal struct _List_nod
 	{
 		internal unsafe struct _Node
 		{
@@ -56,23 +56,23 @@ namespace std
 		}
 	}
 
-	[StructLayout(LayoutKind.Sequential, Size = 16)] internal struct cc { }
+	[StructLayout(LayoutKind.Sequential, Size = 16)] internal struct _Container_base_aux_alloc_real { }
 
-	/// <summary>Allocators of list nodes (cd), aux containers (ce) and node pointers (cg).</summary>
-	internal struct cd { }
-	internal struct ce { }
-	internal struct cg { }
+	/// <summary>Allocators of list nodes, aux containers and node pointers.</summary>
+	internal struct NodeAllocator { }
+	internal struct AuxContainerAllocator { }
+	internal struct NodePointerAllocator { }
 
 	/// <summary>Checked iterators over the aux-tracked containers.</summary>
-	[StructLayout(LayoutKind.Sequential, Size = 16)] internal struct ci { }
-	[StructLayout(LayoutKind.Sequential, Size = 16)] internal struct cj { }
-	[StructLayout(LayoutKind.Sequential, Size = 16)] internal struct ck { }
+	[StructLayout(LayoutKind.Sequential, Size = 16)] internal struct AuxIterator { }
+	[StructLayout(LayoutKind.Sequential, Size = 16)] internal struct AuxIteratorBase { }
+	[StructLayout(LayoutKind.Sequential, Size = 16)] internal struct AuxConstIterator { }
 
-	/// <summary>_String_val&lt;char&gt; (cl) and basic_string&lt;char&gt; (cm): allocator, 16-byte buffer or pointer, size, capacity.</summary>
-	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct cl { }
+	/// <summary>_String_val&lt;char&gt; and basic_string&lt;char&gt;: allocator, 16-byte buffer or pointer, size, capacity.</summary>
+	[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct _String_val { }
 
 	[StructLayout(LayoutKind.Explicit, Size = 40)]
-	internal unsafe struct cm
+	internal unsafe struct basic_string
 	{
 		[FieldOffset(8)] internal fixed SByte _Buf[16];
 		[FieldOffset(8)] internal SByte* _Ptr;
@@ -94,7 +94,7 @@ namespace Talterio.CapiLib
 	{
 		internal const UInt64 StringNpos = UInt64.MaxValue;
 
-		internal static unsafe SByte* GetStringBuffer(std.cm* p)
+		internal static unsafe SByte* GetStringBuffer(std.basic_string* p)
 		{
 			return 16ul <= p->_Myres ? p->_Ptr : p->_Buf;
 		}
@@ -102,7 +102,7 @@ namespace Talterio.CapiLib
 		/// <summary>
 		/// Back to the inline buffer; with _Built a heap buffer's first _Newsize chars are kept and it is freed.
 		/// </summary>
-		internal static unsafe void TidyString(std.cm* p, Boolean _Built, UInt64 _Newsize)
+		internal static unsafe void TidyString(std.basic_string* p, Boolean _Built, UInt64 _Newsize)
 		{
 			if (_Built && 16ul <= p->_Myres)
 			{
@@ -118,7 +118,7 @@ namespace Talterio.CapiLib
 			p->_Buf[_Newsize] = 0;
 		}
 
-		internal static unsafe std.cm* AssignString(std.cm* p, SByte* _Ptr, UInt64 _Count)
+		internal static unsafe std.basic_string* AssignString(std.basic_string* p, SByte* _Ptr, UInt64 _Count)
 		{
 			if (p->_Myres < _Count)
 			{
@@ -136,7 +136,7 @@ namespace Talterio.CapiLib
 			return p;
 		}
 
-		internal static unsafe std.cm* AssignString(std.cm* p, std.cm* _Right, UInt64 _Roff, UInt64 _Count)
+		internal static unsafe std.basic_string* AssignString(std.basic_string* p, std.basic_string* _Right, UInt64 _Roff, UInt64 _Count)
 		{
 			UInt64 num = _Right->_Mysize - _Roff;
 			return AssignString(p, GetStringBuffer(_Right) + _Roff, _Count < num ? _Count : num);
@@ -147,9 +147,9 @@ namespace Talterio.CapiLib
 			return (SByte*)@new(_Count);
 		}
 
-		internal static unsafe std.bx._Node* AllocateNodeArray(UInt64 _Count, std.bx._Node* __unnamed001)
+		internal static unsafe std._List_nod._Node* AllocateNodeArray(UInt64 _Count, std._List_nod._Node* __unnamed001)
 		{
-			return (std.bx._Node*)@new(_Count * (UInt64)sizeof(std.bx._Node));
+			return (std._List_nod._Node*)@new(_Count * (UInt64)sizeof(std._List_nod._Node));
 		}
 
 		internal static unsafe std._Aux_cont* AllocateAuxContainerArray(UInt64 _Count, std._Aux_cont* __unnamed001)
@@ -160,28 +160,28 @@ namespace Talterio.CapiLib
 		/// <summary>
 		/// The list's base owns one aux container through its first slot and frees it here.
 		/// </summary>
-		internal static unsafe void DestroyListAllocator(std.cc* p)
+		internal static unsafe void DestroyListAllocator(std._Container_base_aux_alloc_real* p)
 		{
-			DeallocateAuxContainer((std.ce*)p, (std._Aux_cont*)(*((Int64*)p)), 1ul);
+			DeallocateAuxContainer((std.AuxContainerAllocator*)p, (std._Aux_cont*)(*((Int64*)p)), 1ul);
 		}
 
-		internal static unsafe void DestructNodeMembers(std.bx._Node* p)
+		internal static unsafe void DestructNodeMembers(std._List_nod._Node* p)
 		{
 			DestroyOwnedString(&p->_Myval);
 		}
 
-		internal static unsafe Talterio.CapiLib.StringOwner* DereferenceConstIterator(std.bb.bc* p)
+		internal static unsafe Talterio.CapiLib.StringOwner* DereferenceConstIterator(std.list.const_iterator* p)
 		{
 			return &p->_Ptr->_Myval;
 		}
 
-		internal static unsafe std.bb.bc* IncrementConstIterator(std.bb.bc* p)
+		internal static unsafe std.list.const_iterator* IncrementConstIterator(std.list.const_iterator* p)
 		{
 			p->_Ptr = p->_Ptr->_Next;
 			return p;
 		}
 
-		internal static unsafe std.bb.bc* ConstructConstIterator(std.bb.bc* p, std.bx._Node* _Pnode, std.bb* _Plist)
+		internal static unsafe std.list.const_iterator* ConstructConstIterator(std.list.const_iterator* p, std._List_nod._Node* _Pnode, std.list* _Plist)
 		{
 			ConstructIteratorBase(&p->_Myaux);
 			AdoptContainer(&p->_Myaux, (std._Container_base_aux*)_Plist);
