@@ -257,7 +257,7 @@ namespace ObnoDex
 
         private static void throwWin32Exception(int err)
         {
-            throwWin32Exception(err, new CspParameters(1, "Unknown", "Unknown"));
+            throwWin32Exception(err, new CspParameters((int)PROV_RSA_FULL, "Unknown", "Unknown"));
         }
 
         private static void throwWin32Exception(int err, CspParameters cspParam)
