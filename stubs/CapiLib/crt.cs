@@ -1,7 +1,7 @@
 // Stands in for the Visual C++ 2008 C runtime's parts that a C++/CLI assembly carries in itself
 // (msvcm90's <CrtImplementationDetails>; <CppImplementationDetails>' static arrays; the RTTI and
 // exception records, type_info and the per-AppDomain exit list) and that
-// Module1 names: the types with their 64-bit sizes and the runtime members Module1 calls.
+// CapiImports names: the types with their 64-bit sizes and the runtime members CapiImports calls.
 
 using System;
 using System.Runtime.InteropServices;

@@ -1,6 +1,6 @@
 // Stands in for the Visual C++ 2008 Standard C++ Library (<exception>, <list>, <string>, <memory>,
-// the checked-iterator tags) as compiled into CapiLib: the std types Module1 names, with their
-// 64-bit layouts where Module1 or the members below reach inside, and the template members Module1
+// the checked-iterator tags) as compiled into CapiLib: the std types CapiImports names, with their
+// 64-bit layouts where CapiImports or the members below reach inside, and the template members CapiImports
 // calls (string tidy/assign, list node and iterator operations, allocations).
 
 using System;

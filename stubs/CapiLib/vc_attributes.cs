@@ -1,5 +1,5 @@
 // Stands in for the vc_attributes namespace of the Visual C++ headers (sourceannotations.h):
-// the two enumerations whose values Module1's InitYesValue*/InitNoAccessValue* methods store.
+// the two enumerations whose values CapiImports's InitYesValue*/InitNoAccessValue* methods store.
 
 namespace vc_attributes
 {
