@@ -1463,7 +1463,7 @@ internal partial class CapiImports
 		pageSizeFlag = 65537u;
 	}
 
-	internal static unsafe ExtensionOwner* InitializeHandle(ExtensionOwner* p)
+	internal static unsafe ExtensionOwner* InitializeExtensionOwner(ExtensionOwner* p)
 	{
 		*((Int64*)p) = 0;
 		return p;
@@ -1473,7 +1473,7 @@ internal partial class CapiImports
 	/// The slot is zeroed before allocating, so the owner holds null, not garbage, if
 	/// AllocateBuffer fails.
 	/// </summary>
-	internal static unsafe ExtensionOwner* InitializeHandle(ExtensionOwner* p, UInt64 size)
+	internal static unsafe ExtensionOwner* InitializeExtensionOwner(ExtensionOwner* p, UInt64 size)
 	{
 		*((Int64*)p) = 0;
 		*((Int64*)p) = (Int64)AllocateBuffer(p, size);

@@ -81,7 +81,7 @@ namespace Talterio.CapiLib
 			}
 			ExtensionOwner extOwner;
 			PublicKeyInfoOwner keyOwner;
-			CapiImports.InitializeHandle(&extOwner, extSize);
+			CapiImports.InitializeExtensionOwner(&extOwner, extSize);
 			CapiImports.InitializePublicKeyInfoOwner(&keyOwner, (UInt64)publicKeyInfoBlob.Length);
 			try
 			{
