@@ -1556,7 +1556,7 @@ internal partial class CapiImports
 
 	internal static unsafe void DeallocateNode(std.NodeAllocator* p, std._List_nod._Node* _Ptr, UInt64 __unnamed001)
 	{
-		delete((void*)_Ptr);
+		delete(_Ptr);
 	}
 
 	internal static unsafe void DestroyNode(std.NodeAllocator* p, std._List_nod._Node* _Ptr)
@@ -1591,7 +1591,7 @@ internal partial class CapiImports
 	/// </summary>
 	internal static unsafe void FreeExtension(ExtensionOwner* r, _CERT_EXTENSION* p)
 	{
-		free((void*)p);
+		free(p);
 	}
 
 	internal static unsafe Talterio.CapiLib.StringOwner* DereferenceIterator(std.list.iterator* p)
@@ -1607,7 +1607,7 @@ internal partial class CapiImports
 
 	internal static unsafe void DeallocateAuxContainer(std.AuxContainerAllocator* p, std._Aux_cont* _Ptr, UInt64 __unnamed001)
 	{
-		delete((void*)_Ptr);
+		delete(_Ptr);
 	}
 
 	internal static unsafe std._List_nod._Node* AllocateNodes(std.NodeAllocator* p, UInt64 _Count)
@@ -1684,7 +1684,7 @@ internal partial class CapiImports
 	{
 		// This is placement new. It constructs in place at _Ptr, which is never allocated here,
 		// and only copies the 8-byte node pointer when the address is non-null.
-		std._List_nod._Node** ptr = (std._List_nod._Node**)@new(8ul, (void*)_Ptr);
+		std._List_nod._Node** ptr = (std._List_nod._Node**)@new(8ul, _Ptr);
 		if (ptr != null)
 		{
 			*((Int64*)ptr) = *((Int64*)_Val);
@@ -1714,9 +1714,9 @@ internal partial class CapiImports
 		DestructNodeMembers(p);
 		if ((r & 1u) != 0u)
 		{
-			delete((void*)p);
+			delete(p);
 		}
-		return (void*)p;
+		return p;
 	}
 
 	internal static unsafe std.random_access_iterator_tag* GetIteratorCategory(std.random_access_iterator_tag* p, byte** r)
@@ -1799,7 +1799,7 @@ internal partial class CapiImports
 	/// </summary>
 	internal static unsafe void FillBytes(SByte* _First, UInt64 _Count, Int32 _Val, std._Range_checked_iterator_tag __unnamed003)
 	{
-		memset((void*)_First, _Val, _Count);
+		memset(_First, _Val, _Count);
 	}
 
 	internal static unsafe std._Aux_cont* ConstructAuxContainer(std._Aux_cont* p, std._Container_base_aux* _Pcont)
@@ -1863,7 +1863,7 @@ internal partial class CapiImports
 	/// </summary>
 	internal static unsafe SByte* MoveCharsCore(SByte* _First1, UInt64 _Size_in_bytes, SByte* _First2, UInt64 _Count)
 	{
-		memmove_s((void*)_First1, _Size_in_bytes, (void*)_First2, _Count);
+		memmove_s(_First1, _Size_in_bytes, _First2, _Count);
 		return _First1;
 	}
 
@@ -1952,7 +1952,7 @@ internal partial class CapiImports
 	/// </summary>
 	internal static unsafe SByte* CopyCharsCore(SByte* _First1, UInt64 _Size_in_bytes, SByte* _First2, UInt64 _Count)
 	{
-		memcpy_s((void*)_First1, _Size_in_bytes, (void*)_First2, _Count);
+		memcpy_s(_First1, _Size_in_bytes, _First2, _Count);
 		return _First1;
 	}
 
@@ -1974,7 +1974,7 @@ internal partial class CapiImports
 
 	internal static unsafe void DeallocateChars(CharAllocator* p, SByte* _Ptr, UInt64 __unnamed001)
 	{
-		delete((void*)_Ptr);
+		delete(_Ptr);
 	}
 
 	internal static unsafe void AssignChar(SByte* _Left, SByte* _Right)
@@ -2282,7 +2282,7 @@ internal partial class CapiImports
 
 	internal static unsafe void FreePublicKeyInfo(PublicKeyInfoOwner* r, _CERT_PUBLIC_KEY_INFO* p)
 	{
-		free((void*)p);
+		free(p);
 	}
 
 	internal static unsafe std.random_access_iterator_tag* GetIteratorCategory(std.random_access_iterator_tag* p, Char** r)

@@ -91,19 +91,19 @@ internal partial class CapiImports
 
 	internal static unsafe void ReleaseOwnedBuffer(ByteBufferOwner* p)
 	{
-		free((void*)GetOwnedBuffer(p));
+		free(GetOwnedBuffer(p));
 		*((Int64*)p) = 0;
 	}
 
 	internal static unsafe void ReleaseOwnedString(StringOwner* p)
 	{
-		free((void*)GetOwnedString(p));
+		free(GetOwnedString(p));
 		*((Int64*)p) = 0;
 	}
 
 	internal static unsafe void ReleaseCharBuffer(CharBufferOwner* p)
 	{
-		free((void*)GetCharBuffer(p));
+		free(GetCharBuffer(p));
 		*((Int64*)p) = 0;
 	}
 }

@@ -140,7 +140,7 @@ namespace Talterio.CapiLib
 			{
 				__type_info_node* next = node->_Next;
 				free(node->_MemPtr);
-				free((void*)node);
+				free(node);
 				node = next;
 			}
 		}

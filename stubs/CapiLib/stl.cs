@@ -194,7 +194,7 @@ namespace Talterio.CapiLib
 		/// </summary>
 		internal static unsafe void ConstructElementInPlace(Talterio.CapiLib.StringOwner* _Ptr, Talterio.CapiLib.StringOwner* _Val)
 		{
-			Talterio.CapiLib.StringOwner* ptr = (Talterio.CapiLib.StringOwner*)@new(8ul, (void*)_Ptr);
+			Talterio.CapiLib.StringOwner* ptr = (Talterio.CapiLib.StringOwner*)@new(8ul, _Ptr);
 			if (ptr != null)
 			{
 				*((Int64*)ptr) = *((Int64*)_Val);
@@ -206,7 +206,7 @@ namespace Talterio.CapiLib
 		{
 			if (p->_m_doFree != 0)
 			{
-				free((void*)p->_m_what);
+				free(p->_m_what);
 			}
 		}
 	}
