@@ -81,12 +81,12 @@ namespace ObnoDex
         m_Rnd.GetBytes(m_Salt);
       }
 
-      Rfc2898DeriveBytes pb = new Rfc2898DeriveBytes(pass, m_Salt);
+      Rfc2898DeriveBytes deriveBytes = new Rfc2898DeriveBytes(pass, m_Salt);
       // The iteration count is doubled from the library default. Both writer and reader go through
       // this line, so changing it breaks existing packages.
-      pb.IterationCount *= 2;
+      deriveBytes.IterationCount *= 2;
       // KeySize is in bits. For example, 256 bits gives 32 derived bytes.
-      key.Key = pb.GetBytes(key.KeySize / 8);
+      key.Key = deriveBytes.GetBytes(key.KeySize / 8);
     }
     
   }

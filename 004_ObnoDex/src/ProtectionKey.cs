@@ -43,23 +43,23 @@ namespace ObnoDex
             setKeyInstance(keyType, keyBits, cipherMode, paddingMode);
         }
 
-        public void setKeyInstance(ProtectionKeyAlgorithm kt)
+        public void setKeyInstance(ProtectionKeyAlgorithm keyAlg)
         {
-            ProtectionKeyAlgorithm ckt = convKeyAlg(m_Key);
-            if (ckt == kt)
+            ProtectionKeyAlgorithm currentKeyAlg = convKeyAlg(m_Key);
+            if (currentKeyAlg == keyAlg)
             {
                 m_Key.Clear();
                 return;
             }
 
             SymmetricAlgorithm tmpKey = m_Key;
-            if (kt == ProtectionKeyAlgorithm.TripleDesCsp)
+            if (keyAlg == ProtectionKeyAlgorithm.TripleDesCsp)
             {
                 m_Key = new TripleDESCryptoServiceProvider();
             }
             else
             {
-                if (kt == ProtectionKeyAlgorithm.AesManaged)
+                if (keyAlg == ProtectionKeyAlgorithm.AesManaged)
                 {
                     m_Key = new AesManaged();
                 }
@@ -78,11 +78,11 @@ namespace ObnoDex
         /// <summary>
         /// 暗号鍵のアルゴリズムを変更する
         /// </summary>
-        /// <param name="kt">変更したいアルゴリズム形式</param>
-        public void setKeyInstance(ProtectionKeyAlgorithm kt, int keyBits, CipherMode cipherMode, PaddingMode paddingMode)
+        /// <param name="keyAlg">変更したいアルゴリズム形式</param>
+        public void setKeyInstance(ProtectionKeyAlgorithm keyAlg, int keyBits, CipherMode cipherMode, PaddingMode paddingMode)
         {
 
-            switch (kt)
+            switch (keyAlg)
             {
                 case ProtectionKeyAlgorithm.AesManaged:
                     m_Key = new AesManaged();

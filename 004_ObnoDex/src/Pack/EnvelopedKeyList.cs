@@ -239,8 +239,8 @@ namespace ObnoDex.Pack
                 byte[] cert
                     = getProp(EnvelopedKeyProperty.Key.X509Cert).propValueBytes;
 
-                X509Certificate2 c2 = new X509Certificate2(cert);
-                return new WrapKeyCertParam(wrappedKeyValue, c2);
+                X509Certificate2 x509Cert = new X509Certificate2(cert);
+                return new WrapKeyCertParam(wrappedKeyValue, x509Cert);
             }
         }
 
