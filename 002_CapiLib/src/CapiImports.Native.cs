@@ -1539,8 +1539,7 @@ internal partial class CapiImports
 
 	internal static unsafe std._List_nod._Node** GetNextNodeReference(std._List_nod._Node* _Pnode)
 	{
-		std._List_nod._Node** result = (std._List_nod._Node**)_Pnode;
-		return result;
+		return (std._List_nod._Node**)_Pnode;
 	}
 
 	internal static unsafe ElementAllocator* ConstructAllocator(ElementAllocator* p)
@@ -1721,8 +1720,7 @@ internal partial class CapiImports
 
 	internal static unsafe std.random_access_iterator_tag* GetIteratorCategory(std.random_access_iterator_tag* p, byte** r)
 	{
-		std.random_access_iterator_tag* result = p;
-		return result;
+		return p;
 	}
 
 	internal static unsafe byte* CheckedBase(byte** _It)
@@ -1732,8 +1730,7 @@ internal partial class CapiImports
 
 	internal static unsafe std.random_access_iterator_tag* GetIteratorCategoryPair(std.random_access_iterator_tag* p, byte** r, byte** s)
 	{
-		std.random_access_iterator_tag* result = p;
-		return result;
+		return p;
 	}
 
 	internal static unsafe std._Scalar_ptr_iterator_tag GetPointerCategory(byte** p, byte** r)
@@ -1743,8 +1740,7 @@ internal partial class CapiImports
 
 	internal static unsafe std.random_access_iterator_tag* GetIteratorCategory(std.random_access_iterator_tag* p, sbyte** r)
 	{
-		std.random_access_iterator_tag* result = p;
-		return result;
+		return p;
 	}
 
 	internal static unsafe byte* CheckedBase(byte** _It, std._Unchanged_checked_iterator_base_type_tag __unnamed001)
@@ -1759,8 +1755,7 @@ internal partial class CapiImports
 
 	internal static unsafe std.random_access_iterator_tag* GetIteratorCategoryPair(std.random_access_iterator_tag* p, sbyte** r, sbyte** s)
 	{
-		std.random_access_iterator_tag* result = p;
-		return result;
+		return p;
 	}
 
 	internal static unsafe std._Scalar_ptr_iterator_tag GetPointerCategory(SByte** p, SByte** r)
@@ -1775,8 +1770,7 @@ internal partial class CapiImports
 
 	internal static unsafe std.random_access_iterator_tag* GetIteratorCategoryPairForDestination(std.random_access_iterator_tag* p, byte** r, byte** s)
 	{
-		std.random_access_iterator_tag* result = p;
-		return result;
+		return p;
 	}
 
 	internal static unsafe std._Scalar_ptr_iterator_tag GetPointerCategoryForDestination(byte** p, byte** r)
@@ -1993,8 +1987,7 @@ internal partial class CapiImports
 
 	internal static unsafe SByte* GetCString(std.basic_string* p)
 	{
-		SByte* result = GetStringBuffer(p);
-		return result;
+		return GetStringBuffer(p);
 	}
 
 	internal static unsafe void DestroyContainerBase(std._Container_base_aux* p)
@@ -2287,8 +2280,7 @@ internal partial class CapiImports
 
 	internal static unsafe std.random_access_iterator_tag* GetIteratorCategory(std.random_access_iterator_tag* p, Char** r)
 	{
-		std.random_access_iterator_tag* result = p;
-		return result;
+		return p;
 	}
 
 	internal static unsafe Char* CheckedBase(Char** _It)
@@ -2298,8 +2290,7 @@ internal partial class CapiImports
 
 	internal static unsafe std.random_access_iterator_tag* GetIteratorCategoryPair(std.random_access_iterator_tag* p, Char** r, Char** s)
 	{
-		std.random_access_iterator_tag* result = p;
-		return result;
+		return p;
 	}
 
 	internal static unsafe std._Scalar_ptr_iterator_tag GetPointerCategory(Char** p, Char** r)

@@ -50,9 +50,7 @@ namespace Talterio.CapiLib
 		{
 			get
 			{
-				UInt32 result = C.CapiImports.CERT_V3;
-
-				return result;
+				return C.CapiImports.CERT_V3;
 			}
 		}
 		#endregion

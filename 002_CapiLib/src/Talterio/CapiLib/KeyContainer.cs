@@ -75,16 +75,13 @@ namespace Talterio.CapiLib
 		/// </summary>
 		public static KeyContainer createNewContainer(string providerName, string containerName, UInt32 provType)
 		{
-			CspParameters info = null;
-
-			info = new CspParameters((int)provType, providerName, containerName);
+			CspParameters info = new CspParameters((int)provType, providerName, containerName);
 			
 			// 8 is CRYPT_NEWKEYSET in CryptoAPI. Acquiring with it creates the container, so this
 			// fails when the container already exists.
 			UInt64 prov = CapiImports.acquireContext(info, 8u);
 
-			KeyContainer result = new KeyContainer(prov, info);
-			return result;
+			return new KeyContainer(prov, info);
 		}
 		/// <summary>
 		/// システム上に未登録の場合は失敗する
@@ -92,8 +89,7 @@ namespace Talterio.CapiLib
 		public static KeyContainer createNewContainer(string providerName, string containerName)
 		{
 			// A provider type of 0 is passed through as is to the three-argument overload.
-			KeyContainer result = createNewContainer(providerName, containerName, 0);
-			return result;
+			return createNewContainer(providerName, containerName, 0);
 		}
 
 		/// <summary>
@@ -104,22 +100,18 @@ namespace Talterio.CapiLib
 		/// </summary>
 		public static KeyContainer openContainer(string providerName, string containerName, UInt32 provType)
 		{
-			CspParameters info = null;
-
-			info = new CspParameters((int)provType, providerName, containerName);
+			CspParameters info = new CspParameters((int)provType, providerName, containerName);
 			// Flag 0 opens an existing container only; it never creates one.
 			UInt64 prov = CapiImports.acquireContext(info, 0u);
 
-			KeyContainer result = new KeyContainer(prov, info);
-			return result;
+			return new KeyContainer(prov, info);
 		}
 		/// <summary>
 		/// システム上に未登録またはキーコンテナが既に存在しない場合は失敗する
 		/// </summary>
 		public static KeyContainer openContainer(string providerName, string containerName)
 		{
-			KeyContainer result = openContainer(providerName, containerName, 0);
-			return result;
+			return openContainer(providerName, containerName, 0);
 		}
 		
 
@@ -130,12 +122,10 @@ namespace Talterio.CapiLib
 		/// </summary>
 		public static void deleteContainer(string providerName, string containerName, UInt32 provType)
 		{
-			CspParameters info = null;
-
-			info = new CspParameters((Int32)provType, providerName, containerName);
+			CspParameters info = new CspParameters((Int32)provType, providerName, containerName);
 			// 16 is CRYPT_DELETEKEYSET in CryptoAPI. This call deletes the container and any keys
 			// in it rather than opening it.
-			UInt64 prov = CapiImports.acquireContext(info, 16u);
+			CapiImports.acquireContext(info, 16u);
 		}
 		/// <summary>
 		/// システム上に未登録の場合は警告する
@@ -151,8 +141,7 @@ namespace Talterio.CapiLib
 		/// </summary>
 		public static RsaKeyBits[] getSupportKeyBits(string providerName)
 		{
-			RsaKeyBits[] result = getSupportKeyBits(providerName, 0);
-			return result;
+			return getSupportKeyBits(providerName, 0);
 		}
 
 #endregion
