@@ -48,7 +48,7 @@ namespace ObnoDex
 
         [DllImport("Advapi32.dll", CharSet = CharSet.Unicode, SetLastError = true)]
         private static extern bool CryptDestroyKey(
-          IntPtr prov_hndl);
+          IntPtr key_hndl);
         private const uint CRYPT_VERIFYCONTEXT = 0xF0000000;
         private const uint CRYPT_NEWKEYSET = 0x00000008;
         private const uint CRYPT_DELETEKEYSET = 0x00000010;
