@@ -1502,22 +1502,22 @@ internal partial class CapiImports
 		return p;
 	}
 
-	internal static unsafe void DestroyOwnedBuffer(Talterio.CapiLib.ByteBufferOwner* p)
+	internal static unsafe void DestroyOwnedBuffer(ByteBufferOwner* p)
 	{
 		ReleaseOwnedBuffer(p);
 	}
 
-	internal static unsafe byte* GetOwnedBuffer(Talterio.CapiLib.ByteBufferOwner* p)
+	internal static unsafe byte* GetOwnedBuffer(ByteBufferOwner* p)
 	{
 		return (byte*)(*((Int64*)p));
 	}
 
-	internal static unsafe void DestroyOwnedString(Talterio.CapiLib.StringOwner* p)
+	internal static unsafe void DestroyOwnedString(StringOwner* p)
 	{
 		ReleaseOwnedString(p);
 	}
 
-	internal static unsafe SByte* GetOwnedString(Talterio.CapiLib.StringOwner* p)
+	internal static unsafe SByte* GetOwnedString(StringOwner* p)
 	{
 		return (SByte*)(*((Int64*)p));
 	}
@@ -1593,7 +1593,7 @@ internal partial class CapiImports
 		free(p);
 	}
 
-	internal static unsafe Talterio.CapiLib.StringOwner* DereferenceIterator(std.list.iterator* p)
+	internal static unsafe StringOwner* DereferenceIterator(std.list.iterator* p)
 	{
 		return DereferenceConstIterator((std.list.const_iterator*)p);
 	}
@@ -1630,7 +1630,7 @@ internal partial class CapiImports
 		return p;
 	}
 
-	internal static unsafe void ConstructElement(ElementAllocator* p, Talterio.CapiLib.StringOwner* _Ptr, Talterio.CapiLib.StringOwner* _Val)
+	internal static unsafe void ConstructElement(ElementAllocator* p, StringOwner* _Ptr, StringOwner* _Val)
 	{
 		ConstructElementInPlace(_Ptr, _Val);
 	}
@@ -2021,7 +2021,7 @@ internal partial class CapiImports
 	{
 		if (param.ProviderType == 0)
 		{
-			CspParameters[] array = Talterio.CapiLib.KeyContainer.enumProviders();
+			CspParameters[] array = KeyContainer.enumProviders();
 			for (int i = 0; i < array.Length; i++)
 			{
 				// The first provider whose name matches wins. This throws if param.ProviderName is
@@ -2034,7 +2034,7 @@ internal partial class CapiImports
 			}
 			// This is reached only when no installed provider has that name. A non-zero
 			// ProviderType never gets here.
-			throw new Talterio.CapiLib.Exception_NotFoundProvider(param.ProviderName);
+			throw new Exception_NotFoundProvider(param.ProviderName);
 		}
 	}
 
@@ -2066,11 +2066,11 @@ internal partial class CapiImports
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe Boolean TryOpenKeyContainer(Functors.FEnumContOnlyKeyExitFunc* p, CspParameters para)
 	{
-		Talterio.CapiLib.KeyContainer keyContainer = null;
+		KeyContainer keyContainer = null;
 		try
 		{
 			// The provider type is narrowed from Int32 to UInt32 for the native open call.
-			keyContainer = Talterio.CapiLib.KeyContainer.openContainer(para.ProviderName, para.KeyContainerName, (UInt32)para.ProviderType);
+			keyContainer = KeyContainer.openContainer(para.ProviderName, para.KeyContainerName, (UInt32)para.ProviderType);
 			keyContainer.getKey();
 			GetParameterList((ParameterListHandle*)p).Add(para);
 		}
@@ -2120,12 +2120,12 @@ internal partial class CapiImports
 		FreeParameterListHandle((ParameterListHandle*)p);
 	}
 
-	internal static unsafe void DestroyCharBufferOwner(Talterio.CapiLib.CharBufferOwner* p)
+	internal static unsafe void DestroyCharBufferOwner(CharBufferOwner* p)
 	{
 		ReleaseCharBuffer(p);
 	}
 
-	internal static unsafe Char* GetCharBuffer(Talterio.CapiLib.CharBufferOwner* p)
+	internal static unsafe Char* GetCharBuffer(CharBufferOwner* p)
 	{
 		return (Char*)(*((Int64*)p));
 	}

@@ -170,7 +170,7 @@ namespace Talterio.CapiLib
 			DestroyOwnedString(&p->_Myval);
 		}
 
-		internal static unsafe Talterio.CapiLib.StringOwner* DereferenceConstIterator(std.list.const_iterator* p)
+		internal static unsafe StringOwner* DereferenceConstIterator(std.list.const_iterator* p)
 		{
 			return &p->_Ptr->_Myval;
 		}
@@ -192,9 +192,9 @@ namespace Talterio.CapiLib
 		/// <summary>
 		/// The element is an owner, so copying it into the list moves the pointer out of _Val.
 		/// </summary>
-		internal static unsafe void ConstructElementInPlace(Talterio.CapiLib.StringOwner* _Ptr, Talterio.CapiLib.StringOwner* _Val)
+		internal static unsafe void ConstructElementInPlace(StringOwner* _Ptr, StringOwner* _Val)
 		{
-			Talterio.CapiLib.StringOwner* ptr = (Talterio.CapiLib.StringOwner*)@new(8ul, _Ptr);
+			StringOwner* ptr = (StringOwner*)@new(8ul, _Ptr);
 			if (ptr != null)
 			{
 				*((Int64*)ptr) = *((Int64*)_Val);
