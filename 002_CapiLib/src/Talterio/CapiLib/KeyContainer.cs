@@ -67,7 +67,7 @@ namespace Talterio.CapiLib
 		public static CspParameters[] enumContainers(string providerName, bool onlyKeyExit)
 		{
 			// A provider type of 0 is passed through to the three-argument overload.
-			return enumContainers(providerName, (UInt32)0, onlyKeyExit);
+			return enumContainers(providerName, 0, onlyKeyExit);
 		}
 		/// <summary>
 		/// システム上に未登録またはキーコンテナが既に存在する場合は失敗する
