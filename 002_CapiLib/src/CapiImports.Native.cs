@@ -1290,7 +1290,7 @@ internal partial class CapiImports
 		}
 		// This increment happens on every call, including the first. After the first call the
 		// count is 1.
-		lockReferenceCount = lockReferenceCount + 1;
+		lockReferenceCount++;
 	}
 
 	[DebuggerStepThroughAttribute]
@@ -1298,7 +1298,7 @@ internal partial class CapiImports
 	{
 		// The lock object is destroyed when the count drops to exactly 0. An unbalanced extra
 		// release drives the count negative, and the object is then never destroyed again.
-		lockReferenceCount = lockReferenceCount + -1;
+		lockReferenceCount--;
 		if (lockReferenceCount == 0)
 		{
 			DestroyLockObject();
@@ -1370,7 +1370,7 @@ internal partial class CapiImports
 	[DebuggerStepThroughAttribute]
 	internal static void DecrementLockReference()
 	{
-		lockReferenceCount = lockReferenceCount + -1;
+		lockReferenceCount--;
 		if (lockReferenceCount == 0)
 		{
 			DestroyLockObject();
