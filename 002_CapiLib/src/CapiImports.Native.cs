@@ -1868,8 +1868,7 @@ internal partial class CapiImports
 
 	internal static unsafe SByte* MoveChars(SByte* _First1, UInt64 _Size, SByte* _First2, UInt64 _Count)
 	{
-		std._Secure_char_traits_tag _Secure_char_traits_tag = GetSecureCharTraitsTag();
-		return MoveChars(_First1, _Size, _First2, _Count, _Secure_char_traits_tag);
+		return MoveChars(_First1, _Size, _First2, _Count, GetSecureCharTraitsTag());
 	}
 
 	[SpecialNameAttribute]
@@ -1962,8 +1961,7 @@ internal partial class CapiImports
 
 	internal static unsafe SByte* CopyChars(SByte* _First1, UInt64 _Size, SByte* _First2, UInt64 _Count)
 	{
-		std._Secure_char_traits_tag _Secure_char_traits_tag = GetSecureCharTraitsTag();
-		return CopyChars(_First1, _Size, _First2, _Count, _Secure_char_traits_tag);
+		return CopyChars(_First1, _Size, _First2, _Count, GetSecureCharTraitsTag());
 	}
 
 	internal static unsafe void DeallocateChars(CharAllocator* p, SByte* _Ptr, UInt64 __unnamed001)
