@@ -555,7 +555,7 @@ internal partial class CapiImports
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("MSVCR90.dll", EntryPoint="strcmp", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
-	public extern static unsafe Int32 strcmp(SByte* p0, SByte* p1);
+	public extern static unsafe Int32 strcmp(SByte* string1, SByte* string2);
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("MSVCR90.dll", EntryPoint="?_ValidateWrite@@YAHPEAXI@Z", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
@@ -567,7 +567,7 @@ internal partial class CapiImports
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("MSVCR90.dll", EntryPoint="memmove", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
-	public extern static unsafe void* memmove(void* p0, void* p1, UInt64 p2);
+	public extern static unsafe void* memmove(void* dest, void* src, UInt64 count);
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("MSVCR90.dll", EntryPoint="__FrameUnwindFilter", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
@@ -575,7 +575,7 @@ internal partial class CapiImports
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("MSVCR90.dll", EntryPoint="free", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
-	public extern static unsafe void free(void* p0);
+	public extern static unsafe void free(void* memblock);
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("MSVCR90.dll", EntryPoint="??3@YAXPEAX@Z", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
@@ -583,7 +583,7 @@ internal partial class CapiImports
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("MSVCR90.dll", EntryPoint="strcpy_s", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
-	public extern static unsafe Int32 strcpy_s(SByte* p0, UInt64 p1, SByte* p2);
+	public extern static unsafe Int32 strcpy_s(SByte* dest, UInt64 dest_size, SByte* src);
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("MSVCR90.dll", EntryPoint="__unDNameHelper", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
@@ -591,11 +591,11 @@ internal partial class CapiImports
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("MSVCR90.dll", EntryPoint="strlen", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
-	public extern static unsafe UInt64 strlen(SByte* p0);
+	public extern static unsafe UInt64 strlen(SByte* str);
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("MSVCR90.dll", EntryPoint="malloc", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
-	public extern static unsafe void* malloc(UInt64 p0);
+	public extern static unsafe void* malloc(UInt64 size);
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("MSVCR90.dll", EntryPoint="_invoke_watson", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
@@ -627,51 +627,51 @@ internal partial class CapiImports
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("MSVCR90.dll", EntryPoint="memmove_s", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
-	public extern static unsafe Int32 memmove_s(void* p0, UInt64 p1, void* p2, UInt64 p3);
+	public extern static unsafe Int32 memmove_s(void* dest, UInt64 numberOfElements, void* src, UInt64 count);
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("MSVCR90.dll", EntryPoint="memcpy_s", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
-	public extern static unsafe Int32 memcpy_s(void* p0, UInt64 p1, void* p2, UInt64 p3);
+	public extern static unsafe Int32 memcpy_s(void* dest, UInt64 destSize, void* src, UInt64 count);
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("MSVCR90.dll", EntryPoint="memset", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
-	public extern static unsafe void* memset(void* p0, Int32 p1, UInt64 p2);
+	public extern static unsafe void* memset(void* dest, Int32 c, UInt64 count);
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("CRYPT32.dll", EntryPoint="CryptSignAndEncodeCertificate", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
-	public extern static unsafe Int32 CryptSignAndEncodeCertificate(UInt64 p0, UInt32 p1, UInt32 p2, SByte* p3, void* p4, _CRYPT_ALGORITHM_IDENTIFIER* p5, void* p6, Byte* p7, UInt32* p8);
+	public extern static unsafe Int32 CryptSignAndEncodeCertificate(UInt64 hCryptProvOrNCryptKey, UInt32 dwKeySpec, UInt32 dwCertEncodingType, SByte* lpszStructType, void* pvStructInfo, _CRYPT_ALGORITHM_IDENTIFIER* pSignatureAlgorithm, void* pvHashAuxInfo, Byte* pbEncoded, UInt32* pcbEncoded);
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("ADVAPI32.dll", EntryPoint="CryptDestroyKey", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
-	public extern static Int32 CryptDestroyKey(UInt64 p0);
+	public extern static Int32 CryptDestroyKey(UInt64 hKey);
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("ADVAPI32.dll", EntryPoint="CryptEnumProvidersW", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
-	public extern static unsafe Int32 CryptEnumProvidersW(UInt32 p0, UInt32* p1, UInt32 p2, UInt32* p3, Char* p4, UInt32* p5);
+	public extern static unsafe Int32 CryptEnumProvidersW(UInt32 dwIndex, UInt32* pdwReserved, UInt32 dwFlags, UInt32* pdwProvType, Char* szProvName, UInt32* pcbProvName);
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("CRYPT32.dll", EntryPoint="CryptExportPublicKeyInfoEx", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
-	public extern static unsafe Int32 CryptExportPublicKeyInfoEx(UInt64 p0, UInt32 p1, UInt32 p2, SByte* p3, UInt32 p4, void* p5, _CERT_PUBLIC_KEY_INFO* p6, UInt32* p7);
+	public extern static unsafe Int32 CryptExportPublicKeyInfoEx(UInt64 hCryptProvOrNCryptKey, UInt32 dwKeySpec, UInt32 dwCertEncodingType, SByte* pszPublicKeyObjId, UInt32 dwFlags, void* pvAuxInfo, _CERT_PUBLIC_KEY_INFO* pInfo, UInt32* pcbInfo);
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("ADVAPI32.dll", EntryPoint="CryptGetUserKey", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
-	public extern static unsafe Int32 CryptGetUserKey(UInt64 p0, UInt32 p1, UInt64* p2);
+	public extern static unsafe Int32 CryptGetUserKey(UInt64 hProv, UInt32 dwKeySpec, UInt64* phUserKey);
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("ADVAPI32.dll", EntryPoint="CryptGenKey", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
-	public extern static unsafe Int32 CryptGenKey(UInt64 p0, UInt32 p1, UInt32 p2, UInt64* p3);
+	public extern static unsafe Int32 CryptGenKey(UInt64 hProv, UInt32 Algid, UInt32 dwFlags, UInt64* phKey);
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("ADVAPI32.dll", EntryPoint="CryptGetProvParam", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
-	public extern static unsafe Int32 CryptGetProvParam(UInt64 p0, UInt32 p1, Byte* p2, UInt32* p3, UInt32 p4);
+	public extern static unsafe Int32 CryptGetProvParam(UInt64 hProv, UInt32 dwParam, Byte* pbData, UInt32* pdwDataLen, UInt32 dwFlags);
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("ADVAPI32.dll", EntryPoint="CryptAcquireContextW", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
-	public extern static unsafe Int32 CryptAcquireContextW(UInt64* p0, Char* p1, Char* p2, UInt32 p3, UInt32 p4);
+	public extern static unsafe Int32 CryptAcquireContextW(UInt64* phProv, Char* szContainer, Char* szProvider, UInt32 dwProvType, UInt32 dwFlags);
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("ADVAPI32.dll", EntryPoint="CryptReleaseContext", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
-	public extern static Int32 CryptReleaseContext(UInt64 p0, UInt32 p1);
+	public extern static Int32 CryptReleaseContext(UInt64 hProv, UInt32 dwFlags);
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("MSVCR90.dll", EntryPoint="_purecall", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
