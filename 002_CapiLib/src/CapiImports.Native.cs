@@ -483,11 +483,11 @@ internal partial class CapiImports
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("KERNEL32.dll", EntryPoint="ReleaseActCtx", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
-	public extern static unsafe void ReleaseActCtx(void* p0);
+	public extern static unsafe void ReleaseActCtx(void* hActCtx);
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("KERNEL32.dll", EntryPoint="DeactivateActCtx", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
-	public extern static Int32 DeactivateActCtx(UInt32 p0, UInt64 p1);
+	public extern static Int32 DeactivateActCtx(UInt32 dwFlags, UInt64 ulCookie);
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("MSVCR90.dll", EntryPoint="clock", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
@@ -495,23 +495,23 @@ internal partial class CapiImports
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("KERNEL32.dll", EntryPoint="ActivateActCtx", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
-	public extern static unsafe Int32 ActivateActCtx(void* p0, UInt64* p1);
+	public extern static unsafe Int32 ActivateActCtx(void* hActCtx, UInt64* lpCookie);
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("KERNEL32.dll", EntryPoint="CreateActCtxW", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
-	public extern static unsafe void* CreateActCtxW(tagACTCTXW* p0);
+	public extern static unsafe void* CreateActCtxW(tagACTCTXW* pActCtx);
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("KERNEL32.dll", EntryPoint="GetModuleHandleW", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
-	public extern static unsafe HINSTANCE__* GetModuleHandleW(Char* p0);
+	public extern static unsafe HINSTANCE__* GetModuleHandleW(Char* lpModuleName);
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("msvcm90.dll", EntryPoint="?ThrowModuleLoadException@<CrtImplementationDetails>@@YAXPE$AAVString@System@@PE$AAVException@3@@Z", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
-	public extern static void ThrowModuleLoadException(String p0, Exception p1);
+	public extern static void ThrowModuleLoadException(String errorMessage, Exception innerException);
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("msvcm90.dll", EntryPoint="?ThrowModuleLoadException@<CrtImplementationDetails>@@YAXPE$AAVString@System@@@Z", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
-	public extern static void ThrowModuleLoadException(String p0);
+	public extern static void ThrowModuleLoadException(String errorMessage);
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("msvcm90.dll", EntryPoint="?DoDllLanguageSupportValidation@<CrtImplementationDetails>@@YAXXZ", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
@@ -519,15 +519,15 @@ internal partial class CapiImports
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("msvcm90.dll", EntryPoint="?ThrowNestedModuleLoadException@<CrtImplementationDetails>@@YAXPE$AAVException@System@@0@Z", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
-	public extern static void ThrowNestedModuleLoadException(Exception p0, Exception p1);
+	public extern static void ThrowNestedModuleLoadException(Exception innerException, Exception nestedException);
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("msvcm90.dll", EntryPoint="?RegisterModuleUninitializer@<CrtImplementationDetails>@@YAXPE$AAVEventHandler@System@@@Z", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
-	public extern static void RegisterModuleUninitializer(EventHandler p0);
+	public extern static void RegisterModuleUninitializer(EventHandler handler);
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("MSVCR90.dll", EntryPoint="__AdjustPointer", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
-	public extern static unsafe void* __AdjustPointer(void* p0, PMD* p1);
+	public extern static unsafe void* __AdjustPointer(void* pThis, PMD* pmd);
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("MSVCR90.dll", EntryPoint="?_inconsistency@@YAXXZ", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
@@ -535,7 +535,7 @@ internal partial class CapiImports
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("MSVCR90.dll", EntryPoint="_IsExceptionObjectToBeDestroyed", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
-	public extern static unsafe Int32 _IsExceptionObjectToBeDestroyed(void* p0);
+	public extern static unsafe Int32 _IsExceptionObjectToBeDestroyed(void* pExceptionObject);
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("MSVCR90.dll", EntryPoint="?terminate@@YAXXZ", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
@@ -543,7 +543,7 @@ internal partial class CapiImports
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("MSVCR90.dll", EntryPoint="?_ValidateRead@@YAHPEBXI@Z", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
-	public extern static unsafe Int32 _ValidateRead(void* p0, UInt32 p1);
+	public extern static unsafe Int32 _ValidateRead(void* data, UInt32 size);
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("MSVCR90.dll", EntryPoint="_getptd", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
@@ -551,7 +551,7 @@ internal partial class CapiImports
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("MSVCR90.dll", EntryPoint="_CreateFrameInfo", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
-	public extern static unsafe FrameInfo* _CreateFrameInfo(FrameInfo* p0, void* p1);
+	public extern static unsafe FrameInfo* _CreateFrameInfo(FrameInfo* pFrameInfo, void* pExceptionObject);
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("MSVCR90.dll", EntryPoint="strcmp", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
@@ -559,11 +559,11 @@ internal partial class CapiImports
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("MSVCR90.dll", EntryPoint="?_ValidateWrite@@YAHPEAXI@Z", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
-	public extern static unsafe Int32 _ValidateWrite(void* p0, UInt32 p1);
+	public extern static unsafe Int32 _ValidateWrite(void* data, UInt32 size);
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("MSVCR90.dll", EntryPoint="_FindAndUnlinkFrame", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
-	public extern static unsafe void _FindAndUnlinkFrame(FrameInfo* p0);
+	public extern static unsafe void _FindAndUnlinkFrame(FrameInfo* pFrameInfo);
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("MSVCR90.dll", EntryPoint="memmove", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
@@ -571,7 +571,7 @@ internal partial class CapiImports
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("MSVCR90.dll", EntryPoint="__FrameUnwindFilter", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
-	public extern static unsafe Int32 __FrameUnwindFilter(_EXCEPTION_POINTERS* p0);
+	public extern static unsafe Int32 __FrameUnwindFilter(_EXCEPTION_POINTERS* pExPtrs);
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("MSVCR90.dll", EntryPoint="free", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
@@ -579,7 +579,7 @@ internal partial class CapiImports
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("MSVCR90.dll", EntryPoint="??3@YAXPEAX@Z", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
-	public extern static unsafe void OperatorDelete(void* p0);
+	public extern static unsafe void OperatorDelete(void* memblock);
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("MSVCR90.dll", EntryPoint="strcpy_s", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
@@ -587,7 +587,7 @@ internal partial class CapiImports
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("MSVCR90.dll", EntryPoint="__unDNameHelper", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
-	public extern static unsafe void* __unDNameHelper(SByte* p0, SByte* p1, Int32 p2, UInt16 p3);
+	public extern static unsafe void* __unDNameHelper(SByte* outputString, SByte* name, Int32 maxStringLength, UInt16 disableFlags);
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("MSVCR90.dll", EntryPoint="strlen", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
@@ -599,23 +599,23 @@ internal partial class CapiImports
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("MSVCR90.dll", EntryPoint="_invoke_watson", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
-	public extern static unsafe void _invoke_watson(Char* p0, Char* p1, Char* p2, UInt32 p3, UInt64 p4);
+	public extern static unsafe void _invoke_watson(Char* expression, Char* function, Char* file, UInt32 line, UInt64 reserved);
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("MSVCR90.dll", EntryPoint="_CxxThrowException", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
-	public extern static unsafe void _CxxThrowException(void* p0, _s__ThrowInfo* p1);
+	public extern static unsafe void _CxxThrowException(void* pExceptionObject, _s__ThrowInfo* pThrowInfo);
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("MSVCR90.dll", EntryPoint="_callnewh", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
-	public extern static Int32 _callnewh(UInt64 p0);
+	public extern static Int32 _callnewh(UInt64 size);
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("MSVCR90.dll", EntryPoint="_encode_pointer", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
-	public extern static unsafe void* _encode_pointer(void* p0);
+	public extern static unsafe void* _encode_pointer(void* ptr);
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("MSVCR90.dll", EntryPoint="_decode_pointer", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
-	public extern static unsafe void* _decode_pointer(void* p0);
+	public extern static unsafe void* _decode_pointer(void* ptr);
 
 	[SuppressUnmanagedCodeSecurityAttribute]
 	[DllImport("MSVCR90.dll", EntryPoint="_encoded_null", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
