@@ -1913,12 +1913,12 @@ internal partial class CapiImports
 	/// </summary>
 	internal static unsafe UInt64 GetMaxStringSize(std.basic_string* p)
 	{
-		UInt64 num = GetMaxCharCount((CharAllocator*)p);
-		if (num <= 1)
+		UInt64 maxCount = GetMaxCharCount((CharAllocator*)p);
+		if (maxCount <= 1)
 		{
 			return 1;
 		}
-		return num - 1;
+		return maxCount - 1;
 	}
 
 	internal static unsafe SByte* AllocateChars(CharAllocator* p, UInt64 _Count)
@@ -2019,14 +2019,14 @@ internal partial class CapiImports
 	{
 		if (param.ProviderType == 0)
 		{
-			CspParameters[] array = KeyContainer.enumProviders();
-			for (int i = 0; i < array.Length; i++)
+			CspParameters[] providers = KeyContainer.enumProviders();
+			for (int i = 0; i < providers.Length; i++)
 			{
 				// The first provider whose name matches wins. This throws if param.ProviderName is
 				// null.
-				if (array[i].ProviderName.Equals(param.ProviderName))
+				if (providers[i].ProviderName.Equals(param.ProviderName))
 				{
-					param.ProviderType = array[i].ProviderType;
+					param.ProviderType = providers[i].ProviderType;
 					return;
 				}
 			}

@@ -138,8 +138,8 @@ namespace Talterio.CapiLib
 
 		internal static unsafe std.basic_string* AssignString(std.basic_string* p, std.basic_string* _Right, UInt64 _Roff, UInt64 _Count)
 		{
-			UInt64 num = _Right->_Mysize - _Roff;
-			return AssignString(p, GetStringBuffer(_Right) + _Roff, _Count < num ? _Count : num);
+			UInt64 available = _Right->_Mysize - _Roff;
+			return AssignString(p, GetStringBuffer(_Right) + _Roff, _Count < available ? _Count : available);
 		}
 
 		internal static unsafe SByte* AllocateCharArray(UInt64 _Count, SByte* __unnamed001)
