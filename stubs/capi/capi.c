@@ -1,6 +1,6 @@
 /*
  * Stands in for the Windows CryptoAPI (advapi32/crypt32) on Linux/Mono: the functions that the
- * DllImports of ObnoDex (CspUtil.cs) and 002_CapiLib (Module1.cs) name, over OpenSSL libcrypto.
+ * DllImports of ObnoDex (CspUtil.cs) and CapiLib (CapiImports.Native.cs) name, over OpenSSL libcrypto.
  * Key containers share Mono's key store: RSA keys in $XDG_CONFIG_HOME/.mono/keypairs (else
  * ~/.config/.mono/keypairs) as [type][guid][keynumber].xml, the container names in containers.txt
  * beside them. 64-bit Windows struct layouts, UTF-16 strings; errno carries the error on FALSE.
