@@ -359,6 +359,17 @@ BOOL CryptGetProvParam(uint64_t hprov, DWORD param, uint8_t *data, DWORD *len, D
   return fail(NTE_BAD_TYPE);
 }
 
+/* Mono 6.8 attaches no private key to a certificate (CopyWithPrivateKey) when D or a CRT part has a
+ * leading zero byte, so the stand-in makes only keys whose private parts fill their whole length. */
+static int fullkey(EVP_PKEY *pk)
+{
+  const RSA *r = EVP_PKEY_get0_RSA(pk);
+  const BIGNUM *n, *e, *d, *dp, *dq, *iq;
+  RSA_get0_key(r, &n, &e, &d); RSA_get0_crt_params(r, &dp, &dq, &iq);
+  int len = BN_num_bytes(n), half = (len + 1) / 2;
+  return BN_num_bytes(d) == len && BN_num_bytes(dp) == half && BN_num_bytes(dq) == half && BN_num_bytes(iq) == half;
+}
+
 BOOL CryptGenKey(uint64_t hprov, DWORD algid, DWORD flags, uint64_t *hkey)
 {
   PROV *p = (PROV *)(uintptr_t)hprov;
@@ -369,7 +380,8 @@ BOOL CryptGenKey(uint64_t hprov, DWORD algid, DWORD flags, uint64_t *hkey)
   if (bits < 512 || bits > 16384 || bits % 8) return fail(NTE_BAD_FLAGS);
   EVP_PKEY *pk = NULL;
   EVP_PKEY_CTX *c = EVP_PKEY_CTX_new_id(EVP_PKEY_RSA, NULL);
-  int ok = c && EVP_PKEY_keygen_init(c) > 0 && EVP_PKEY_CTX_set_rsa_keygen_bits(c, bits) > 0 && EVP_PKEY_keygen(c, &pk) > 0;
+  int ok = c && EVP_PKEY_keygen_init(c) > 0 && EVP_PKEY_CTX_set_rsa_keygen_bits(c, bits) > 0;
+  while (ok && (ok = EVP_PKEY_keygen(c, &pk) > 0) && !fullkey(pk)) { EVP_PKEY_free(pk); pk = NULL; }
   EVP_PKEY_CTX_free(c);
   if (!ok) return fail(NTE_FAIL);
   if (!p->verify) {
