@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
-using Lib = ObnoDex;
 using System.ComponentModel;
 using System.Diagnostics;
 using ObnoDex;
@@ -19,8 +18,8 @@ namespace Talterio
         public FileScanner(BackgroundWorker worker)
         {
             this.worker = worker;
-            files = new List<Lib.PackageCreater.ImportFile>();
-            dirs = new List<Lib.PackageCreater.ImportDir>();
+            files = new List<PackageCreater.ImportFile>();
+            dirs = new List<PackageCreater.ImportDir>();
             rootDirs = new List<DirectoryInfo>();
         }
 
@@ -44,7 +43,7 @@ namespace Talterio
                     // 指定ファイルはディレクトリではない
                     // メンバーに追加
                     FileInfo f = new FileInfo(target);
-                    files.Add(new Lib.PackageCreater.ImportFile(f, f.Name));
+                    files.Add(new PackageCreater.ImportFile(f, f.Name));
                     Trace.WriteLine(f.Name + "を見つけました。", this.GetType().Name);
                 }
             }
@@ -64,8 +63,7 @@ namespace Talterio
                 throw new Exception_Cancelled();
             }
 
-            Lib.PackageCreater.ImportDir dir;
-            dir = new Lib.PackageCreater.ImportDir(parent, path);
+            PackageCreater.ImportDir dir = new PackageCreater.ImportDir(parent, path);
             this.dirs.Add(dir);
             Trace.WriteLine("ディレクトリ(" + dir.dirInfo.path
                                        + ")を見つけました。", this.GetType().Name);
@@ -91,8 +89,7 @@ namespace Talterio
                     throw new Exception_Cancelled();
                 }
 
-                Lib.PackageCreater.ImportFile file;
-                file = new Lib.PackageCreater.ImportFile(subFile,
+                PackageCreater.ImportFile file = new PackageCreater.ImportFile(subFile,
                                          Path.Combine(path, subFile.Name));
                 this.files.Add(file);
                 Trace.WriteLine("ファイル(" + file.path

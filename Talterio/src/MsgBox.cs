@@ -5,7 +5,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Media;
 using System.Windows.Forms;
-using Lib = ObnoDex;
+using ObnoDex;
 
 namespace Talterio
 {
@@ -226,7 +226,7 @@ namespace Talterio
             System.Diagnostics.Trace.WriteLine("スタックトレース:" + ex.StackTrace,
                                                         typeof(MsgBox).Name);
 
-            if (ex is Lib.Exception_ObnoDexBase)
+            if (ex is Exception_ObnoDexBase)
             {
                 // 注意喚起する程の例外ではない
                 // 詳細を保存するようなものはない
