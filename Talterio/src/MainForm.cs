@@ -385,7 +385,7 @@ namespace Talterio
             // an empty one takes the archive branch, where files[0] throws.
             try {
                 // 通常ファイルのみか暗号書庫のみか確認
-                bool isMixture = false;  // 混在
+                bool hasOrdinaryFile = false;  // 通常ファイルを含む
                 bool isTalterioArchive = false;    // 暗号書庫を含む
                 foreach (string file in files) {
                     // GetExtension returns the dot, e.g. ".anc", so TalterioExtention matches only if
@@ -394,13 +394,13 @@ namespace Talterio
                         isTalterioArchive = true;
                     }
                     else {
-                        isMixture = true;
+                        hasOrdinaryFile = true;
                     }
                 }
                 Trace.WriteLineIf(isTalterioArchive, "暗号書庫が含まれます。", this.GetType().Name);
-                Trace.WriteLineIf(isMixture, "通常ファイルが含まれます。", this.GetType().Name);
-                if(isMixture) {
-                    // 混在した場合
+                Trace.WriteLineIf(hasOrdinaryFile, "通常ファイルが含まれます。", this.GetType().Name);
+                if(hasOrdinaryFile) {
+                    // 通常ファイルを含む場合
                     if(isTalterioArchive) {
                         // 暗号書庫ファイルと通常ファイルが混在した場合はエラー
                         MsgBox.warning(this, "暗号書庫ファイルと通常ファイルが混在しています。どちらか一方のみを指定してください。");
